@@ -1,0 +1,26 @@
+namespace Jaldelio.NCryptoki
+{
+    using System;
+    using System.Runtime.InteropServices;
+
+    [ClassInterface(ClassInterfaceType.AutoDual)]
+    [ComVisible(true)]
+    [Guid("C9F18C70-9D82-4569-871C-0A9E53E5F278")]
+    public class ECPublicKey : PublicKey, IECPublicKey
+    {
+        internal ECPublicKey(int t, int objectid, INCryptokiMngd cryptokiMngd) : 
+                base(t, objectid, cryptokiMngd)
+        {
+        }
+
+        public byte[] ECParameters
+        {
+            get { return (byte[])this.Attributes[384].AttributeValue;}
+        }
+
+        public byte[] ECPoint
+        {
+            get { return (byte[])this.Attributes[385].AttributeValue;}
+        }
+    }
+}

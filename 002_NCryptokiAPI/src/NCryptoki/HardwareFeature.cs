@@ -1,0 +1,25 @@
+namespace Jaldelio.NCryptoki {
+    using System;
+    using System.Runtime.InteropServices;
+
+    [ClassInterface(ClassInterfaceType.AutoDual)]
+    [ComVisible(true)]
+    [Guid("07CCE8FF-9118-4ed1-B42D-B901FE109807")]
+    public class HardwareFeature : CryptokiObject, IHardwareFeature {
+        public const uint CKH_MONOTONIC_COUNTER = 1;
+        public const uint CKH_CLOCK = 2;
+        public const uint CKH_USER_INTERFACE = 3;
+
+        internal HardwareFeature(int t, int objectid, INCryptokiMngd cryptokiMngd) : 
+            base(t, objectid, cryptokiMngd) {
+        }
+
+        public int FeatureType {
+            get { return (int) this.Attributes[768].AttributeValue; }
+        }
+
+        public byte[] FeatureValue {
+            get { return (byte[]) this.Attributes[17].AttributeValue; }
+        }
+    }
+}

@@ -1,0 +1,293 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace Jaldelio.NCryptoki
+{
+    /// <summary>
+    /// Represents a secret key object.
+    /// </summary>
+    [ClassInterface(ClassInterfaceType.AutoDual)]
+    [ComVisible(true)]
+    [Guid("33509F04-B327-40d8-80DF-151930C33770")]
+    public class SecretKey : Key, ISecretKey
+    {
+        internal SecretKey(int newSession, int objH, CryptokiInternal.INCryptokiMngd pkcs11Internal) : base(newSession, objH, pkcs11Internal)
+        {
+            Class = 4;//CKO_SECRET_KEY
+        }
+
+        /// <summary>
+        /// Gets the Encrypt attribute.
+        /// </summary>
+        public bool Encrypt
+        {
+            get { return (bool)Attributes[ObjectAttribute.CKA_ENCRYPT].AttributeValue; }
+        }
+
+        /// <summary>
+        /// Gets the value of the CKA_VALUE attribute.
+        /// </summary>
+        public byte[] KeyValue
+        {
+            get { return (byte[])Attributes[ObjectAttribute.CKA_VALUE].AttributeValue; }
+        }
+    }   // end of SecretKey class
+
+
+    /// <summary>
+    /// Represents a private key object.
+    /// </summary>
+    [ClassInterface(ClassInterfaceType.AutoDual)]
+    [ComVisible(true)]
+    [Guid("4F5F70E7-C8F8-43c5-B404-E2454A96F68F")]
+    public class PrivateKey : Key, IPrivateKey
+    {
+        internal PrivateKey(int newSession, int objH, CryptokiInternal.INCryptokiMngd pkcs11Internal)
+            : base(newSession, objH, pkcs11Internal)
+        {
+            Class = 3;//CKO_PRIVATE_KEY
+        }
+
+        /// <summary>
+        /// Gets the value of the CKA_SUBJECT attribute.
+        /// </summary>
+        public byte[] Subject
+        {
+            get { return (byte[])Attributes[ObjectAttribute.CKA_SUBJECT].AttributeValue; }
+        }
+
+        /// <summary>
+        /// Gets the Sensitive attribute.
+        /// </summary>
+        public bool Sensitive
+        {
+            get { return (bool)Attributes[ObjectAttribute.CKA_SENSITIVE].AttributeValue; }
+        }
+
+        /// <summary>
+        /// Gets the Decrypt attribute.
+        /// </summary>
+        public bool Decrypt
+        {
+            get { return (bool)Attributes[ObjectAttribute.CKA_DECRYPT].AttributeValue; }
+        }
+
+        /// <summary>
+        /// Gets the Sign attribute.
+        /// </summary>
+        public bool Sign
+        {
+            get { return (bool)Attributes[ObjectAttribute.CKA_SIGN].AttributeValue; }
+        }
+
+        /// <summary>
+        /// Gets the SignRecover attribute.
+        /// </summary>
+        public bool SignRecover
+        {
+            get { return (bool)Attributes[ObjectAttribute.CKA_SIGN_RECOVER].AttributeValue; }
+        }
+
+        /// <summary>
+        /// Gets the Unwrap attribute.
+        /// </summary>
+        public bool Unwrap
+        {
+            get { return (bool)Attributes[ObjectAttribute.CKA_UNWRAP].AttributeValue; }
+        }
+
+        /// <summary>
+        /// Gets the Extractable attribute.
+        /// </summary>
+        public bool Extractable
+        {
+            get { return (bool)Attributes[ObjectAttribute.CKA_EXTRACTABLE].AttributeValue; }
+        }
+
+        /// <summary>
+        /// Gets the AlwaysSensitive attribute.
+        /// </summary>
+        public bool AlwaysSensitive
+        {
+            get { return (bool)Attributes[ObjectAttribute.CKA_ALWAYS_SENSITIVE].AttributeValue; }
+        }
+
+        /// <summary>
+        /// Gets the NeverExtractable attribute.
+        /// </summary>
+        public bool NeverExtractable
+        {
+            get { return (bool)Attributes[ObjectAttribute.CKA_NEVER_EXTRACTABLE].AttributeValue; }
+        }
+    }   // end of PrivateKey class
+
+    /// <summary>
+    /// Represents a public key object.
+    /// </summary>
+    [ClassInterface(ClassInterfaceType.AutoDual)]
+    [ComVisible(true)]
+    [Guid("BF7B60FE-8DF4-4039-80A1-23454A942C67")]
+    public class PublicKey : Key, IPublicKey
+    {
+        internal PublicKey(int newSession, int objH, CryptokiInternal.INCryptokiMngd pkcs11Internal)
+            : base(newSession, objH, pkcs11Internal)
+        {
+            Class = 2;//CKO_PUBLIC_KEY
+        }
+
+        /// <summary>
+        /// Gets the value of the CKA_SUBJECT attribute.
+        /// </summary>
+        public byte[] Subject
+        {
+            get { return (byte[])Attributes[ObjectAttribute.CKA_SUBJECT].AttributeValue; }
+        }
+        /// <summary>
+        /// Gets the Encrypt attribute.
+        /// </summary>
+        public bool Encrypt
+        {
+            get { return (bool)Attributes[ObjectAttribute.CKA_ENCRYPT].AttributeValue; }
+        }
+
+        /// <summary>
+        /// Gets the Verify attribute.
+        /// </summary>
+        public bool Verify
+        {
+            get { return (bool)Attributes[ObjectAttribute.CKA_VERIFY].AttributeValue; }
+        }
+
+        /// <summary>
+        /// Gets the VerifyRecover attribute.
+        /// </summary>
+        public bool VerifyRecover
+        {
+            get { return (bool)Attributes[ObjectAttribute.CKA_VERIFY_RECOVER].AttributeValue; }
+        }
+
+        /// <summary>
+        /// Gets the Wrap attribute.
+        /// </summary>
+        public bool Wrap
+        {
+            get { return (bool)Attributes[ObjectAttribute.CKA_WRAP].AttributeValue; }
+        }
+    }   // end of PublicKey class
+
+    /// <summary>
+    /// Represents an RSA private key object.
+    /// </summary>
+    [ClassInterface(ClassInterfaceType.AutoDual)]
+    [ComVisible(true)]
+    [Guid("FA4590F4-F0AC-44e3-A487-34A429564827")]
+    public class RSAPrivateKey : PrivateKey, IRSAPrivateKey
+    {
+        internal RSAPrivateKey(int newSession, int objH, CryptokiInternal.INCryptokiMngd pkcs11Internal)
+            : base(newSession, objH, pkcs11Internal)
+        {
+        }
+
+        /// <summary>
+        /// Gets the modulus value of the key.
+        /// </summary>
+        public byte[] Modulus
+        {
+            get { return (byte[])Attributes[ObjectAttribute.CKA_MODULUS].AttributeValue; }
+        }
+
+        /// <summary>
+        /// Gets the value of the CKA_PUBLIC_EXPONENT.
+        /// </summary>
+        public byte[] PublicExponent
+        {
+            get { return (byte[])Attributes[ObjectAttribute.CKA_PUBLIC_EXPONENT].AttributeValue; }
+        }
+
+        /// <summary>
+        /// Gets the value of the CKA_PRIVATE_EXPONENT.
+        /// </summary>
+        public byte[] PrivateExponent
+        {
+            get { return (byte[])Attributes[ObjectAttribute.CKA_PRIVATE_EXPONENT].AttributeValue; }
+        }
+
+        /// <summary>
+        /// Gets the value of the CKA_PRIME_1.
+        /// </summary>
+        public byte[] Prime1
+        {
+            get { return (byte[])Attributes[ObjectAttribute.CKA_PRIME_1].AttributeValue; }
+        }
+
+        /// <summary>
+        /// Gets the value of the CKA_PRIME_2.
+        /// </summary>
+        public byte[] Prime2
+        {
+            get { return (byte[])Attributes[ObjectAttribute.CKA_PRIME_2].AttributeValue; }
+        }
+
+        /// <summary>
+        /// Gets the value of the CKA_EXPONENT_1.
+        /// </summary>
+        public byte[] Exponent1
+        {
+            get { return (byte[])Attributes[ObjectAttribute.CKA_EXPONENT_1].AttributeValue; }
+        }
+
+        /// <summary>
+        /// Gets the value of the CKA_EXPONENT_2.
+        /// </summary>
+        public byte[] Exponent2
+        {
+            get { return (byte[])Attributes[ObjectAttribute.CKA_EXPONENT_2].AttributeValue; }
+        }
+
+        /// <summary>
+        /// Gets the value of the CKA_COEFFICIENT.
+        /// </summary>
+        public byte[] Coefficient
+        {
+            get { return (byte[])Attributes[ObjectAttribute.CKA_COEFFICIENT].AttributeValue; }
+        }
+    }
+
+    /// <summary>
+    /// Represents an RSA public key object.
+    /// </summary>
+    [ClassInterface(ClassInterfaceType.AutoDual)]
+    [ComVisible(true)]
+    [Guid("3FCABE49-1999-46b6-9E2C-0E71C2B95CDA")]
+    public class RSAPublicKey : PublicKey, IRSAPublicKey
+    {
+        internal RSAPublicKey(int newSession, int objH, CryptokiInternal.INCryptokiMngd pkcs11Internal)
+            : base(newSession, objH, pkcs11Internal)
+        {
+        }
+
+        /// <summary>
+        /// Gets the modulus value of the key.
+        /// </summary>
+        public byte[] Modulus
+        {
+            get { return (byte[])Attributes[ObjectAttribute.CKA_MODULUS].AttributeValue; }
+        }
+
+        /// <summary>
+        /// Gets the value of the CKA_PUBLIC_EXPONENT.
+        /// </summary>
+        public byte[] PublicExponent
+        {
+            get { return (byte[])Attributes[ObjectAttribute.CKA_PUBLIC_EXPONENT].AttributeValue; }
+        }
+
+        /// <summary>
+        /// Gets the value of the CKA_MODULUS_BITS.
+        /// </summary>
+        public int ModulusBit
+        {
+            get { return (int)Attributes[ObjectAttribute.CKA_MODULUS_BITS].AttributeValue; }
+        }
+    }   // end of RSAPublicKey class
+} // End of the namespace Jaldelio.NCryptoki

@@ -1,0 +1,62 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace Jaldelio.NCryptoki
+{
+    // Guid attribute sets the GUID for this class and required when the parent interface is a managed interface.
+    [ComVisible(true),
+        System.Runtime.InteropServices.ClassInterface(ClassInterfaceType.AutoDual),
+        Guid("810F9A18-56F0-42d0-A074-3B487ECCDDDE")]
+
+    public class DomainParameters : CryptokiObject, IDomainParameters
+    {
+        internal DomainParameters(int hObj, int nSession, INCryptokiMngd mgr)
+            : base(hObj, nSession, mgr)
+        {
+            // Domain parameters object class.
+            ObjectClass = 6;
+        }
+
+        public bool Local
+        {
+            get
+            {
+                return (bool)this.Attributes[(int) Enums.CKA.CKA_LOCAL].AttributeValue;
+            }
+        }
+
+        public int KeyType
+        {
+            get
+            {
+                return (int)this.Attributes[(int) Enums.CKA.CKA_KEY_TYPE].AttributeValue;
+            }
+        }
+
+        public byte[] Prime
+        {
+            get
+            {
+                return (byte[])this.Attributes[(int) Enums.CKA.CKA_PRIME].AttributeValue;
+            }
+        }
+
+        public byte[] Base
+        {
+            get
+            {
+                return (byte[])this.Attributes[(int) Enums.CKA.CKA_BASE].AttributeValue;
+            }
+        }
+
+        public int PrimeBits
+        {
+            get
+            {
+                return (int)this.Attributes[(int)Enums.CKA.CKA_PRIME_BITS].AttributeValue;
+            }
+        }
+
+    }
+
+}
