@@ -23,7 +23,7 @@ namespace Jaldelio.NCryptoki
 		{
 			get
 			{
-				return (byte[]) Attributes[AttributeType.CKA_AC_ISSUER].AttributeValue;
+				return (byte[]) Attributes[ObjectAttribute.CKA_AC_ISSUER].AttributeValue;
 			}
 		}
 
@@ -34,7 +34,7 @@ namespace Jaldelio.NCryptoki
 		{
 			get
 			{
-				return (byte[]) Attributes[AttributeType.CKA_OWNER].AttributeValue;
+				return (byte[]) Attributes[ObjectAttribute.CKA_OWNER].AttributeValue;
 			}
 		}
 
@@ -45,7 +45,7 @@ namespace Jaldelio.NCryptoki
 		{
 			get
 			{
-				return (byte[]) Attributes[AttributeType.CKA_ATTR_TYPES].AttributeValue;
+				return (byte[]) Attributes[ObjectAttribute.CKA_ATTR_TYPES].AttributeValue;
 			}
 		}
 	}

@@ -23,7 +23,7 @@ namespace Jaldelio.NCryptoki
 		{
 			get
 			{
-				return (byte[]) Attributes[AttributeType.CKA_ISSUER].AttributeValue;
+				return (byte[]) Attributes[ObjectAttribute.CKA_ISSUER].AttributeValue;
 			}
 		}
 
@@ -34,7 +34,7 @@ namespace Jaldelio.NCryptoki
 		{
 			get
 			{
-				return (byte[]) Attributes[AttributeType.CKA_SUBJECT].AttributeValue;
+				return (byte[]) Attributes[ObjectAttribute.CKA_SUBJECT].AttributeValue;
 			}
 		}
 
@@ -45,7 +45,7 @@ namespace Jaldelio.NCryptoki
 		{
 			get
 			{
-				return (byte[]) Attributes[AttributeType.CKA_ID].AttributeValue;
+				return (byte[]) Attributes[ObjectAttribute.CKA_ID].AttributeValue;
 			}
 		}
 

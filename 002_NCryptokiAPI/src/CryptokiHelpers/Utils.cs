@@ -19,7 +19,7 @@ namespace Jaldelio.NCryptoki
 		/// <param name="cert"></param>
 		public static void ShowCertificate(Certificate cert)
 		{
-			ShowCertificate((byte[]) cert.Attributes[AttributeType.CKA_VALUE].AttributeValue);
+			ShowCertificate((byte[]) cert.Attributes[ObjectAttribute.CKA_VALUE].AttributeValue);
 		}
 
 		/// <summary>
@@ -133,15 +133,15 @@ namespace Jaldelio.NCryptoki
 		{
 			CryptokiCollection attList = new CryptokiCollection();
 
-			attList.Add(new ObjectAttribute(AttributeType.CKA_CLASS, ObjectClass.CKO_CERTIFICATE));
-			attList.Add(new ObjectAttribute(AttributeType.CKA_CERTIFICATE_TYPE, CertificateType.CKC_X_509));
-			attList.Add(new ObjectAttribute(AttributeType.CKA_SUBJECT, cert.SubjectName.RawData));
-			attList.Add(new ObjectAttribute(AttributeType.CKA_ISSUER, cert.Issuer));
-			attList.Add(new ObjectAttribute(AttributeType.CKA_SERIAL_NUMBER, cert.SerialNumber));
-			attList.Add(new ObjectAttribute(AttributeType.CKA_ID, id));
-			attList.Add(new ObjectAttribute(AttributeType.CKA_LABEL, label));
-			attList.Add(new ObjectAttribute(AttributeType.CKA_TOKEN, true));
-			attList.Add(new ObjectAttribute(AttributeType.CKA_VALUE, cert.RawData));
+			attList.Add(new ObjectAttribute(ObjectAttribute.CKA_CLASS, ObjectClass.CKO_CERTIFICATE));
+			attList.Add(new ObjectAttribute(ObjectAttribute.CKA_CERTIFICATE_TYPE, CertificateType.CKC_X_509));
+			attList.Add(new ObjectAttribute(ObjectAttribute.CKA_SUBJECT, cert.SubjectName.RawData));
+			attList.Add(new ObjectAttribute(ObjectAttribute.CKA_ISSUER, cert.Issuer));
+			attList.Add(new ObjectAttribute(ObjectAttribute.CKA_SERIAL_NUMBER, cert.SerialNumber));
+			attList.Add(new ObjectAttribute(ObjectAttribute.CKA_ID, id));
+			attList.Add(new ObjectAttribute(ObjectAttribute.CKA_LABEL, label));
+			attList.Add(new ObjectAttribute(ObjectAttribute.CKA_TOKEN, true));
+			attList.Add(new ObjectAttribute(ObjectAttribute.CKA_VALUE, cert.RawData));
 
 			return (X509Certificate) session.Objects.Create(attList);
 		}

@@ -4,6 +4,100 @@ using System.Runtime.InteropServices;
 namespace Jaldelio.NCryptoki
 {
     /// <summary>
+    /// Represents a key object: the base of secret, public and private keys.
+    /// </summary>
+    [ClassInterface(ClassInterfaceType.AutoDual)]
+    [ComVisible(true)]
+    [Guid("615F6AC2-A41F-4496-BFDA-56B2963A4262")]
+    public class Key : Storage, IKey
+    {
+        public const int CKK_RSA = 0x00000000;
+        public const int CKK_DSA = 0x00000001;
+        public const int CKK_DH = 0x00000002;
+        public const int CKK_EC = 0x00000003;
+        public const int CKK_X9_42_DH = 0x00000004;
+        public const int CKK_KEA = 0x00000005;
+        public const int CKK_GENERIC_SECRET = 0x00000010;
+        public const int CKK_AES = 0x0000001F;
+
+        internal Key(int newSession, int objH, INCryptokiMngd pkcs11Internal) : base(newSession, objH, pkcs11Internal)
+        {
+        }
+
+        /// <summary>
+        /// Gets the value of the CKA_KEY_TYPE attribute.
+        /// </summary>
+        public int KeyType
+        {
+            get { return (int)Attributes[ObjectAttribute.CKA_KEY_TYPE].AttributeValue; }
+        }
+
+        /// <summary>
+        /// Gets the name of the key type.
+        /// </summary>
+        public string KeyTypeName
+        {
+            get { return ConstantName(typeof(Key), "CKK_", KeyType); }
+        }
+
+        /// <summary>
+        /// Gets the value of the CKA_ID attribute.
+        /// </summary>
+        public byte[] ID
+        {
+            get { return (byte[])Attributes[ObjectAttribute.CKA_ID].AttributeValue; }
+        }
+
+        /// <summary>
+        /// Gets the value of the CKA_START_DATE attribute.
+        /// </summary>
+        public string StartDate
+        {
+            get { return (string)Attributes[ObjectAttribute.CKA_START_DATE].AttributeValue; }
+        }
+
+        /// <summary>
+        /// Gets the value of the CKA_END_DATE attribute.
+        /// </summary>
+        public string EndDate
+        {
+            get { return (string)Attributes[ObjectAttribute.CKA_END_DATE].AttributeValue; }
+        }
+
+        /// <summary>
+        /// Gets the Derive attribute.
+        /// </summary>
+        public bool Derive
+        {
+            get { return (bool)Attributes[ObjectAttribute.CKA_DERIVE].AttributeValue; }
+        }
+
+        /// <summary>
+        /// Gets the Local attribute: true when the key was generated on the token.
+        /// </summary>
+        public bool Local
+        {
+            get { return (bool)Attributes[ObjectAttribute.CKA_LOCAL].AttributeValue; }
+        }
+
+        /// <summary>
+        /// Gets the mechanism that generated the key (CKA_KEY_GEN_MECHANISM).
+        /// </summary>
+        public int KeyGenMechanismType
+        {
+            get { return (int)Attributes[ObjectAttribute.CKA_KEY_GEN_MECHANISM].AttributeValue; }
+        }
+
+        /// <summary>
+        /// Gets the name of the mechanism that generated the key.
+        /// </summary>
+        public string KeyGenMechanismTypeName
+        {
+            get { return new Mechanism(KeyGenMechanismType).MechanismName; }
+        }
+    }   // end of Key class
+
+    /// <summary>
     /// Represents a secret key object.
     /// </summary>
     [ClassInterface(ClassInterfaceType.AutoDual)]
@@ -11,7 +105,7 @@ namespace Jaldelio.NCryptoki
     [Guid("33509F04-B327-40d8-80DF-151930C33770")]
     public class SecretKey : Key, ISecretKey
     {
-        internal SecretKey(int newSession, int objH, CryptokiInternal.INCryptokiMngd pkcs11Internal) : base(newSession, objH, pkcs11Internal)
+        internal SecretKey(int newSession, int objH, INCryptokiMngd pkcs11Internal) : base(newSession, objH, pkcs11Internal)
         {
             Class = 4;//CKO_SECRET_KEY
         }
@@ -42,7 +136,7 @@ namespace Jaldelio.NCryptoki
     [Guid("4F5F70E7-C8F8-43c5-B404-E2454A96F68F")]
     public class PrivateKey : Key, IPrivateKey
     {
-        internal PrivateKey(int newSession, int objH, CryptokiInternal.INCryptokiMngd pkcs11Internal)
+        internal PrivateKey(int newSession, int objH, INCryptokiMngd pkcs11Internal)
             : base(newSession, objH, pkcs11Internal)
         {
             Class = 3;//CKO_PRIVATE_KEY
@@ -129,7 +223,7 @@ namespace Jaldelio.NCryptoki
     [Guid("BF7B60FE-8DF4-4039-80A1-23454A942C67")]
     public class PublicKey : Key, IPublicKey
     {
-        internal PublicKey(int newSession, int objH, CryptokiInternal.INCryptokiMngd pkcs11Internal)
+        internal PublicKey(int newSession, int objH, INCryptokiMngd pkcs11Internal)
             : base(newSession, objH, pkcs11Internal)
         {
             Class = 2;//CKO_PUBLIC_KEY
@@ -183,7 +277,7 @@ namespace Jaldelio.NCryptoki
     [Guid("FA4590F4-F0AC-44e3-A487-34A429564827")]
     public class RSAPrivateKey : PrivateKey, IRSAPrivateKey
     {
-        internal RSAPrivateKey(int newSession, int objH, CryptokiInternal.INCryptokiMngd pkcs11Internal)
+        internal RSAPrivateKey(int newSession, int objH, INCryptokiMngd pkcs11Internal)
             : base(newSession, objH, pkcs11Internal)
         {
         }
@@ -261,7 +355,7 @@ namespace Jaldelio.NCryptoki
     [Guid("3FCABE49-1999-46b6-9E2C-0E71C2B95CDA")]
     public class RSAPublicKey : PublicKey, IRSAPublicKey
     {
-        internal RSAPublicKey(int newSession, int objH, CryptokiInternal.INCryptokiMngd pkcs11Internal)
+        internal RSAPublicKey(int newSession, int objH, INCryptokiMngd pkcs11Internal)
             : base(newSession, objH, pkcs11Internal)
         {
         }

@@ -34,7 +34,7 @@ namespace Jaldelio.NCryptoki
 
                 // Call the mngd implementation to wrap the p/invoke and set the att.
                 int res = mMgrp.C_GetAttributeValue(mnSession, mnHandleObj, boxatts);
-                if (res != (int)Enums.CK_RV.CKR_OK)
+                if (res != (int)Err.Ok)
                 {
                     throw new CryptokiException(res);
                 }

@@ -19,7 +19,7 @@ namespace Jaldelio.NCryptoki
         {
             get
             {
-                return (byte[])this.Attributes[(int) Enums.CKA.CKA_VALUE].AttributeValue;
+                return (byte[])this.Attributes[ObjectAttribute.CKA_VALUE].AttributeValue;
             }
         }
 

@@ -19,7 +19,7 @@ namespace Jaldelio.NCryptoki
         {
             get
             {
-                return (byte[])this.Attributes[(int) Enums.CKA.CKA_PRIME].AttributeValue;
+                return (byte[])this.Attributes[ObjectAttribute.CKA_PRIME].AttributeValue;
             }
         }
 
@@ -27,7 +27,7 @@ namespace Jaldelio.NCryptoki
         {
             get
             {
-                return (byte[])this.Attributes[(int) Enums.CKA.CKA_BASE].AttributeValue;
+                return (byte[])this.Attributes[ObjectAttribute.CKA_BASE].AttributeValue;
             }
         }
 
@@ -35,7 +35,7 @@ namespace Jaldelio.NCryptoki
         {
             get
             {
-                return (byte[])this.Attributes[(int) Enums.CKA.CKA_VALUE].AttributeValue;
+                return (byte[])this.Attributes[ObjectAttribute.CKA_VALUE].AttributeValue;
             }
         }
 
@@ -43,7 +43,7 @@ namespace Jaldelio.NCryptoki
         {
             get
             {
-                return (int)this.Attributes[(int)Enums.CKA.CKA_VALUE_BITS].AttributeValue;
+                return (int)this.Attributes[ObjectAttribute.CKA_VALUE_BITS].AttributeValue;
             }
         }
 

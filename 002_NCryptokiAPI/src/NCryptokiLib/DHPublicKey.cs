@@ -18,7 +18,7 @@ namespace Jaldelio.NCryptoki
         {
             get
             {
-                return (byte[])this.Attributes[(int) Enums.CKA.CKA_PRIME].AttributeValue;
+                return (byte[])this.Attributes[ObjectAttribute.CKA_PRIME].AttributeValue;
             }
         }
 
@@ -26,7 +26,7 @@ namespace Jaldelio.NCryptoki
         {
             get
             {
-                return (byte[])this.Attributes[(int) Enums.CKA.CKA_BASE].AttributeValue;
+                return (byte[])this.Attributes[ObjectAttribute.CKA_BASE].AttributeValue;
             }
         }
 
@@ -34,7 +34,7 @@ namespace Jaldelio.NCryptoki
         {
             get
             {
-                return (byte[])this.Attributes[(int) Enums.CKA.CKA_VALUE].AttributeValue;
+                return (byte[])this.Attributes[ObjectAttribute.CKA_VALUE].AttributeValue;
             }
         }
 

@@ -14,14 +14,14 @@ namespace Jaldelio.NCryptoki
             : base(hObj, nSession, mgr)
         {
             // Domain parameters object class.
-            ObjectClass = 6;
+            Class = 6;
         }
 
         public bool Local
         {
             get
             {
-                return (bool)this.Attributes[(int) Enums.CKA.CKA_LOCAL].AttributeValue;
+                return (bool)this.Attributes[ObjectAttribute.CKA_LOCAL].AttributeValue;
             }
         }
 
@@ -29,7 +29,7 @@ namespace Jaldelio.NCryptoki
         {
             get
             {
-                return (int)this.Attributes[(int) Enums.CKA.CKA_KEY_TYPE].AttributeValue;
+                return (int)this.Attributes[ObjectAttribute.CKA_KEY_TYPE].AttributeValue;
             }
         }
 
@@ -37,7 +37,7 @@ namespace Jaldelio.NCryptoki
         {
             get
             {
-                return (byte[])this.Attributes[(int) Enums.CKA.CKA_PRIME].AttributeValue;
+                return (byte[])this.Attributes[ObjectAttribute.CKA_PRIME].AttributeValue;
             }
         }
 
@@ -45,7 +45,7 @@ namespace Jaldelio.NCryptoki
         {
             get
             {
-                return (byte[])this.Attributes[(int) Enums.CKA.CKA_BASE].AttributeValue;
+                return (byte[])this.Attributes[ObjectAttribute.CKA_BASE].AttributeValue;
             }
         }
 
@@ -53,7 +53,7 @@ namespace Jaldelio.NCryptoki
         {
             get
             {
-                return (int)this.Attributes[(int)Enums.CKA.CKA_PRIME_BITS].AttributeValue;
+                return (int)this.Attributes[ObjectAttribute.CKA_PRIME_BITS].AttributeValue;
             }
         }
 

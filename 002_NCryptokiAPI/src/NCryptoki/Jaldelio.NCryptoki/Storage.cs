@@ -12,17 +12,17 @@ namespace Jaldelio.NCryptoki {
 
         #region IStorage Members
         public bool Token {
-            get { return (bool)Attributes[(int)AT.CKA_TOKEN].AttributeValue; }
+            get { return (bool)Attributes[ObjectAttribute.CKA_TOKEN].AttributeValue; }
         }
 
         public string Label {
-            get { return (string)Attributes[(int)AT.CKA_LABEL].AttributeValue; }
+            get { return (string)Attributes[ObjectAttribute.CKA_LABEL].AttributeValue; }
         }
         public bool Private {
-            get { return (bool)Attributes[(int)AT.CKA_PRIVATE].AttributeValue; }
+            get { return (bool)Attributes[ObjectAttribute.CKA_PRIVATE].AttributeValue; }
         }
         public bool Modifiable {
-            get { return (bool)Attributes[(int)AT.CKA_MODIFIABLE].AttributeValue; }
+            get { return (bool)Attributes[ObjectAttribute.CKA_MODIFIABLE].AttributeValue; }
         }
         #endregion
     }

@@ -30,7 +30,7 @@ namespace Jaldelio.NCryptoki {
 					throw new CryptokiException(rv);
 				}
 				foreach (int i in mechs) {
-					ml.Add(new MechanismInfo(m_slot.SlotID, i, m_cryptoki));
+					ml.AddMechanism(new MechanismInfo(m_slot.SlotID, i, m_cryptoki));
 				}
 				return ml;
 			}

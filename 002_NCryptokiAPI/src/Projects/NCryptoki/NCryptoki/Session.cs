@@ -271,7 +271,7 @@ namespace Jaldelio.NCryptoki {
             if(rv != (long)Err.Ok) {
                 throw new CryptokiException(rv);
             }
-            return (Key)CryptokiObject.GetCryptokiObject(m_session, handle, m_provider);            
+            return (Key)CryptokiObject.Create(m_session, handle, m_provider);            
         }
 
         public byte[] DecryptFinal() {
@@ -326,7 +326,7 @@ namespace Jaldelio.NCryptoki {
             if(rv != (long)Err.Ok) {
                 throw new CryptokiException(rv);
             }
-            return (Key)CryptokiObject.GetCryptokiObject(m_session, handle, m_provider);
+            return (Key)CryptokiObject.Create(m_session, handle, m_provider);
         }
 
         public Key GenerateKey(Mechanism mech, CryptokiCollection attList) {
@@ -336,7 +336,7 @@ namespace Jaldelio.NCryptoki {
             if(rv != (long)Err.Ok) {
                 throw new CryptokiException(rv);
             }
-            return (Key)CryptokiObject.GetCryptokiObject(m_session, handle, m_provider);
+            return (Key)CryptokiObject.Create(m_session, handle, m_provider);
         }
 
         public Key[] GenerateKeyPair(Mechanism mech, CryptokiCollection attListPub, CryptokiCollection attListPri) {
@@ -347,8 +347,8 @@ namespace Jaldelio.NCryptoki {
                 throw new CryptokiException(rv);
             }
             Key[] pair = new Key[2];
-            pair[0] = (Key)CryptokiObject.GetCryptokiObject(m_session, handlePub, m_provider);
-            pair[1] = (Key)CryptokiObject.GetCryptokiObject(m_session, handlePri, m_provider);
+            pair[0] = (Key)CryptokiObject.Create(m_session, handlePub, m_provider);
+            pair[1] = (Key)CryptokiObject.Create(m_session, handlePri, m_provider);
             return pair;
         }
 
