@@ -91,7 +91,7 @@ namespace Jaldelio.NCryptoki
                 System.Reflection.MemberInfo[] members = t.GetMembers(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public);
                 foreach (System.Reflection.MemberInfo member in members)
                 {
-                    if (member.Name.StartsWith("System.Reflection.MemberInfo."))
+                    if (member.MemberType == System.Reflection.MemberTypes.Property)
                     {
                         string name = member.Name.Replace("System.Reflection.MemberInfo.", string.Empty);
                         Mechanism m = (Mechanism) t.InvokeMember(name, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.GetProperty, null, null, null);

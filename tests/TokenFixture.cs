@@ -1,0 +1,72 @@
+using System;
+using System.IO;
+using Jaldelio.NCryptoki;
+using Xunit;
+
+namespace Security.Tests
+{
+    // A fresh SoftHSM token folder per test run; the token is set up through the library itself.
+    public class TokenFixture : IDisposable
+    {
+        public const string Module = "/usr/lib/softhsm/libsofthsm2.so";
+        public const string Label = "test";
+        public const string SoPin = "5678";
+        public const string UserPin = "1234";
+
+        public readonly string Folder = Path.Combine(Path.GetTempPath(), "ncryptoki-" + Guid.NewGuid().ToString("N"));
+        public readonly Cryptoki Cryptoki = new Cryptoki();
+
+        // Found by label each time: SoftHSM numbers its slots anew after C_Finalize and C_Initialize.
+        public Slot Slot
+        {
+            get { return FindSlot(Label); }
+        }
+
+        public TokenFixture()
+        {
+            Directory.CreateDirectory(Path.Combine(Folder, "tokens"));
+            File.WriteAllText(Path.Combine(Folder, "softhsm2.conf"), "directories.tokendir = " + Path.Combine(Folder, "tokens") + "\n");
+            Environment.SetEnvironmentVariable("SOFTHSM2_CONF", Path.Combine(Folder, "softhsm2.conf"));
+            Assert.Equal(0, Cryptoki.Attach(Module));
+            Assert.Equal(0, Cryptoki.Initialize());
+
+            Assert.Equal(0, Cryptoki.Slots[0].InitToken(SoPin, Label));
+            Session session = Slot.Token.OpenSession(Session.CKF_SERIAL_SESSION | Session.CKF_RW_SESSION);
+            Assert.Equal(0, session.Login(Session.CKU_SO, SoPin));
+            Assert.Equal(0, session.InitPIN(UserPin));
+            session.Close();
+        }
+
+        public Slot FindSlot(string label)
+        {
+            foreach (Slot slot in Cryptoki.Slots)
+            {
+                if (slot.Token.Info.Label == label)
+                {
+                    return slot;
+                }
+            }
+            return null;
+        }
+
+        // A read-write session logged in as the user.
+        public Session UserSession()
+        {
+            Session session = Slot.Token.OpenSession(Session.CKF_SERIAL_SESSION | Session.CKF_RW_SESSION);
+            Assert.Equal(0, session.Login(Session.CKU_USER, UserPin));
+            return session;
+        }
+
+        public void Dispose()
+        {
+            Cryptoki.Finalize(IntPtr.Zero);
+            Cryptoki.Detach();
+            Directory.Delete(Folder, true);
+        }
+    }
+
+    [CollectionDefinition("token")]
+    public class TokenCollection : ICollectionFixture<TokenFixture>
+    {
+    }
+}
