@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using Jaldelio.NCryptoki;
 using Xunit;
@@ -14,7 +15,11 @@ namespace Security.Tests
         public const string UserPin = "1234";
 
         public readonly string Folder = Path.Combine(Path.GetTempPath(), "ncryptoki-" + Guid.NewGuid().ToString("N"));
+        public const string PfxPassword = "secret";
+
         public readonly Cryptoki Cryptoki = new Cryptoki();
+        public readonly string CertificatePath;   // DER
+        public readonly string PfxPath;           // PKCS#12 of the same certificate and its RSA key
 
         // Found by label each time: SoftHSM numbers its slots anew after C_Finalize and C_Initialize.
         public Slot Slot
@@ -35,6 +40,27 @@ namespace Security.Tests
             Assert.Equal(0, session.Login(Session.CKU_SO, SoPin));
             Assert.Equal(0, session.InitPIN(UserPin));
             session.Close();
+
+            CertificatePath = Path.Combine(Folder, "cert.der");
+            PfxPath = Path.Combine(Folder, "cert.pfx");
+            Openssl("req -x509 -newkey rsa:2048 -nodes -days 30 -subj \"/CN=Test Signer/O=Security\" -keyout key.pem -out cert.pem");
+            Openssl("x509 -in cert.pem -outform DER -out cert.der");
+            Openssl("pkcs12 -export -in cert.pem -inkey key.pem -out cert.pfx -passout pass:" + PfxPassword
+                + " -keypbe PBE-SHA1-3DES -certpbe PBE-SHA1-3DES -macalg sha1");
+        }
+
+        void Openssl(string arguments)
+        {
+            ProcessStartInfo start = new ProcessStartInfo("openssl", arguments);
+            start.WorkingDirectory = Folder;
+            start.UseShellExecute = false;
+            start.RedirectStandardError = true;
+            using (Process process = Process.Start(start))
+            {
+                string errors = process.StandardError.ReadToEnd();
+                process.WaitForExit();
+                Assert.True(process.ExitCode == 0, errors);
+            }
         }
 
         public Slot FindSlot(string label)

@@ -192,6 +192,7 @@ namespace Jaldelio.NCryptoki
                     case CKA_CERTIFICATE_TYPE:
                     case CKA_KEY_TYPE:
                     case CKA_MODULUS_BITS:
+                    case CKA_PRIME_BITS:
                     case CKA_VALUE_BITS:
                     case CKA_VALUE_LEN:
                     case CKA_KEY_GEN_MECHANISM:

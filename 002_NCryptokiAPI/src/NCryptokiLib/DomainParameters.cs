@@ -8,7 +8,7 @@ namespace Jaldelio.NCryptoki
         System.Runtime.InteropServices.ClassInterface(ClassInterfaceType.AutoDual),
         Guid("810F9A18-56F0-42d0-A074-3B487ECCDDDE")]
 
-    public class DomainParameters : CryptokiObject, IDomainParameters
+    public class DomainParameters : Key, IDomainParameters
     {
         internal DomainParameters(int hObj, int nSession, INCryptokiMngd mgr)
             : base(hObj, nSession, mgr)
@@ -17,7 +17,7 @@ namespace Jaldelio.NCryptoki
             Class = 6;
         }
 
-        public bool Local
+        public new bool Local
         {
             get
             {
@@ -25,7 +25,7 @@ namespace Jaldelio.NCryptoki
             }
         }
 
-        public int KeyType
+        public new int KeyType
         {
             get
             {
