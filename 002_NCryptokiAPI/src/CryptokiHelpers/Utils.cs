@@ -136,7 +136,7 @@ namespace Jaldelio.NCryptoki
 			attList.Add(new ObjectAttribute(ObjectAttribute.CKA_CLASS, ObjectClass.CKO_CERTIFICATE));
 			attList.Add(new ObjectAttribute(ObjectAttribute.CKA_CERTIFICATE_TYPE, CertificateType.CKC_X_509));
 			attList.Add(new ObjectAttribute(ObjectAttribute.CKA_SUBJECT, cert.SubjectName.RawData));
-			attList.Add(new ObjectAttribute(ObjectAttribute.CKA_ISSUER, cert.Issuer));
+			attList.Add(new ObjectAttribute(ObjectAttribute.CKA_ISSUER, cert.IssuerName.RawData));
 			attList.Add(new ObjectAttribute(ObjectAttribute.CKA_SERIAL_NUMBER, cert.SerialNumber));
 			attList.Add(new ObjectAttribute(ObjectAttribute.CKA_ID, id));
 			attList.Add(new ObjectAttribute(ObjectAttribute.CKA_LABEL, label));
