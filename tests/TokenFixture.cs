@@ -43,23 +43,25 @@ namespace Security.Tests
 
             CertificatePath = Path.Combine(Folder, "cert.der");
             PfxPath = Path.Combine(Folder, "cert.pfx");
-            Openssl("req -x509 -newkey rsa:2048 -nodes -days 30 -subj \"/CN=Test Signer/O=Security\" -keyout key.pem -out cert.pem");
-            Openssl("x509 -in cert.pem -outform DER -out cert.der");
-            Openssl("pkcs12 -export -in cert.pem -inkey key.pem -out cert.pfx -passout pass:" + PfxPassword
+            Run("openssl", "req -x509 -newkey rsa:2048 -nodes -days 30 -subj \"/CN=Test Signer/O=Security\" -keyout key.pem -out cert.pem");
+            Run("openssl", "x509 -in cert.pem -outform DER -out cert.der");
+            Run("openssl", "pkcs12 -export -in cert.pem -inkey key.pem -out cert.pfx -passout pass:" + PfxPassword
                 + " -keypbe PBE-SHA1-3DES -certpbe PBE-SHA1-3DES -macalg sha1");
         }
 
-        void Openssl(string arguments)
+        // Runs a program in the fixture's folder and returns what it printed.
+        public string Run(string program, string arguments)
         {
-            ProcessStartInfo start = new ProcessStartInfo("openssl", arguments);
+            ProcessStartInfo start = new ProcessStartInfo(program, arguments);
             start.WorkingDirectory = Folder;
             start.UseShellExecute = false;
-            start.RedirectStandardError = true;
+            start.RedirectStandardOutput = true;
             using (Process process = Process.Start(start))
             {
-                string errors = process.StandardError.ReadToEnd();
+                string output = process.StandardOutput.ReadToEnd();
                 process.WaitForExit();
-                Assert.True(process.ExitCode == 0, errors);
+                Assert.True(process.ExitCode == 0, program + " " + arguments + ": " + output);
+                return output;
             }
         }
 

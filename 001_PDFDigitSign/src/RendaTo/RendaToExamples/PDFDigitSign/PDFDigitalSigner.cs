@@ -44,7 +44,9 @@ namespace Jaldelio.NPDFDigitSign
             iTextSharp.text.Image signatureGraphic = null;
             if (signatureImg != null)
             {
-                signatureGraphic = iTextSharp.text.Image.GetInstance(signatureImg, BaseColor.WHITE);
+                MemoryStream png = new MemoryStream();
+                signatureImg.Save(png, System.Drawing.Imaging.ImageFormat.Png);
+                signatureGraphic = iTextSharp.text.Image.GetInstance(png.ToArray());
             }
 
             if ( certificate == null )
@@ -73,7 +75,8 @@ namespace Jaldelio.NPDFDigitSign
             Org.BouncyCastle.X509.X509Certificate[] chain = new Org.BouncyCastle.X509.X509Certificate[]{ cp.ReadCertificate( systemCertificate.RawData )};
 
             // CreateSignature( reader, output stream, output pdf version, outputTempDir, allowMultiSignatures )
-            stamper = PdfStamper.CreateSignature( reader, new FileStream( destinationFilename, FileMode.Create, FileAccess.Write ), '\x0', null, true );
+            FileStream output = new FileStream( destinationFilename, FileMode.Create, FileAccess.Write );
+            stamper = PdfStamper.CreateSignature( reader, output, '\x0', null, true );
 
             PdfSignatureAppearance appearance = stamper.SignatureAppearance;
             appearance.SignDate = System.DateTime.Now;
@@ -119,9 +122,9 @@ namespace Jaldelio.NPDFDigitSign
                 appearance.SignatureGraphic = signatureGraphic;
             }
 
-            PdfSignature dic = new PdfSignature(PdfName.ADOBE_PPKMS, PdfName.ADBE_PKCS7_SHA1);
+            PdfSignature dic = new PdfSignature(PdfName.AdobePpkms, PdfName.AdbePkcs7Sha1);
             dic.Date = new PdfDate(appearance.SignDate);
-            dic.Name = PdfPKCS7.GetSubjectFields(chain[0]).GetField("CN");
+            dic.Name = PdfPkcs7.GetSubjectFields(chain[0]).GetField("CN");
             if (appearance.Reason != null)
                 dic.Reason = appearance.Reason;
             if (appearance.Location != null)
@@ -130,8 +133,8 @@ namespace Jaldelio.NPDFDigitSign
 
             // preClose
             int estimatedSize = 14000;
-            Dictionary<PdfName, int> exc = new Dictionary<PdfName, int>();
-            exc[PdfName.CONTENTS] = estimatedSize * 2 + 2;
+            System.util.NullValueDictionary<PdfName, int> exc = new System.util.NullValueDictionary<PdfName, int>();
+            exc[PdfName.Contents] = estimatedSize * 2 + 2;
             appearance.PreClose(exc);
 
             SHA1 sha = new SHA1CryptoServiceProvider();
@@ -151,10 +154,11 @@ namespace Jaldelio.NPDFDigitSign
             byte[] paddedSig = new byte[estimatedSize];
             System.Array.Copy( generated, 0, paddedSig, 0, generated.Length );
             PdfDictionary dic2 = new PdfDictionary();
-            dic2.Put( PdfName.CONTENTS, new PdfString(paddedSig).SetHexWriting(true));
+            dic2.Put( PdfName.Contents, new PdfString(paddedSig).SetHexWriting(true));
 
             // close
             appearance.Close(dic2);
+            output.Close();
         }
     }
 }

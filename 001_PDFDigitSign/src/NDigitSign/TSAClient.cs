@@ -1,0 +1,6 @@
+namespace Jaldelio.NDigitSign
+{
+    public class TSAClient
+    {
+    }
+}
