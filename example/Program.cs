@@ -39,6 +39,7 @@ namespace Jaldelio.Examples
             {
                 Console.Error.WriteLine( "usage: SignPdf.exe module tokenLabel pin certificateLabel in.pdf out.pdf [page [image]]" );
                 Console.Error.WriteLine( "  page: a visible signature on that page (below 1 or past the last: the last page)" );
+                Console.Error.WriteLine( "  TSA_URL in the environment: time-stamp the signature with that server" );
                 return 2;
             }
 
@@ -66,13 +67,16 @@ namespace Jaldelio.Examples
                 bool visible = args.Length > 6;
                 int page = visible ? int.Parse( args[6] ) : 0;
                 Image image = args.Length > 7 ? Image.FromFile( args[7] ) : null;
+                string tsaUrl = Environment.GetEnvironmentVariable( "TSA_URL" );
+                TSAClient tsaClient = string.IsNullOrEmpty( tsaUrl ) ? null : new TSAClient( tsaUrl );
 
                 new PDFDigitalSigner( new DigitalSigner( session ) ).SignPDFFile( args[4], null, new LabelSelector( args[3] ), args[5],
                     "Approval", null, "Token " + args[1], image, visible, page,
-                    PDFDigitalSigner.Auto, PDFDigitalSigner.Auto, PDFDigitalSigner.Auto, PDFDigitalSigner.Auto, null );
+                    PDFDigitalSigner.Auto, PDFDigitalSigner.Auto, PDFDigitalSigner.Auto, PDFDigitalSigner.Auto, tsaClient );
 
-                Console.WriteLine( "Signed {0} with certificate \"{1}\" of token \"{2}\" into {3}{4}{5}", args[4], args[3], args[1], args[5],
-                    visible ? ", visible on page " + page : ", invisible", image != null ? " with image " + args[7] : "" );
+                Console.WriteLine( "Signed {0} with certificate \"{1}\" of token \"{2}\" into {3}{4}{5}{6}", args[4], args[3], args[1], args[5],
+                    visible ? ", visible on page " + page : ", invisible", image != null ? " with image " + args[7] : "",
+                    tsaClient != null ? ", time-stamped by " + tsaUrl : "" );
                 session.Logout();
                 session.Close();
                 return 0;

@@ -9,6 +9,10 @@ using Jaldelio.Examples;
 using Jaldelio.NCryptoki;
 using Jaldelio.NDigitSign;
 using Jaldelio.NPDFDigitSign;
+using Jaldelio.Stubs;
+using Org.BouncyCastle.Asn1.Pkcs;
+using Org.BouncyCastle.Cms;
+using Org.BouncyCastle.Tsp;
 using Xunit;
 
 namespace Security.Tests
@@ -150,6 +154,32 @@ namespace Security.Tests
             float width = PageSize.A4.Width;
             Assert.Equal(new float[] { 2, (int)(width / 2), 30, (int)(width - 30), 80 }, imageFields.GetFieldPositions(imageFields.GetSignatureNames()[0]));
             Assert.Contains("/Subtype/Image", System.Text.Encoding.ASCII.GetString(File.ReadAllBytes(withImage)));
+        }
+
+        [Fact]
+        public void TimeStampedSignatureCarriesATokenOverTheSignatureValue()
+        {
+            System.Net.Sockets.TcpListener probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            string signedPdf = Path("signed-17.pdf");
+            using (TimeStampServer server = new TimeStampServer(port))
+            {
+                Signer().SignPDFFile(MakePdf("in-17.pdf", 1, null), null, new LabelSelector(CertificateLabel), signedPdf,
+                    "Approval", null, "Rome", false, 0, 0, 0, 0, 0, new TSAClient("http://127.0.0.1:" + port + "/"));
+
+                Verify(signedPdf, null);
+                AcroFields fields = new PdfReader(signedPdf).AcroFields;
+                byte[] contents = fields.GetSignatureDictionary(fields.GetSignatureNames()[0]).GetAsString(PdfName.Contents).GetOriginalBytes();
+                SignerInformation signer = new CmsSignedData(new MemoryStream(contents)).GetSignerInfos().GetSigners()[0];
+                Org.BouncyCastle.Asn1.Cms.Attribute stamp = signer.UnsignedAttributes[PkcsObjectIdentifiers.IdAASignatureTimeStampToken];
+                TimeStampToken token = new TimeStampToken(new CmsSignedData(stamp.AttrValues[0].GetEncoded()));
+                Assert.Equal(SHA256.Create().ComputeHash(signer.GetSignature()), token.TimeStampInfo.GetMessageImprintDigest());
+                token.Validate(server.Certificate);
+                Assert.Contains("Signature is Valid.", m_fixture.Run("pdfsig", signedPdf));
+            }
+            Assert.ThrowsAny<System.Net.WebException>(() => new TSAClient("http://127.0.0.1:" + port + "/").GetTimeStampToken(new byte[] { 1 }));
         }
 
         [Fact]

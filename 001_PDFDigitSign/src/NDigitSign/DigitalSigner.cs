@@ -40,6 +40,7 @@ namespace Jaldelio.NDigitSign
         /// <param name="detached">true: the signature leaves data out; false: data is encapsulated in it.</param>
         /// <param name="addSignedAttributes">true: signs the content type, signing time and message digest attributes; false: signs data directly.</param>
         /// <param name="includeCertificate">true: the signer's certificate travels in the signature.</param>
+        /// <param name="tsaClient">when not null, the signature carries a time-stamp token from its server.</param>
         public DigitalSignature Sign( byte[] data, Certificate certificate, TSAClient tsaClient, bool detached, bool addSignedAttributes, bool includeCertificate )
         {
             CryptokiCollection template = new CryptokiCollection();
@@ -60,6 +61,17 @@ namespace Jaldelio.NDigitSign
                 generator.AddCertificates( CollectionUtilities.CreateStore( new[] { signer } ) );
             }
             CmsSignedData signedData = generator.Generate( new CmsProcessableByteArray( data ), !detached );
+
+            if ( tsaClient != null )
+            {
+                // The time-stamp token over the signature value goes in as an unsigned attribute.
+                SignerInformation signerInfo = signedData.GetSignerInfos().GetSigners()[0];
+                byte[] token = tsaClient.GetTimeStampToken( signerInfo.GetSignature() );
+                Asn1EncodableVector attributes = new Asn1EncodableVector();
+                attributes.Add( new Org.BouncyCastle.Asn1.Cms.Attribute( PkcsObjectIdentifiers.IdAASignatureTimeStampToken, new DerSet( Asn1Object.FromByteArray( token ) ) ) );
+                signerInfo = SignerInformation.ReplaceUnsignedAttributes( signerInfo, new Org.BouncyCastle.Asn1.Cms.AttributeTable( attributes ) );
+                signedData = CmsSignedData.ReplaceSigners( signedData, new SignerInformationStore( signerInfo ) );
+            }
 
             return new DigitalSignature( signedData );
         }
