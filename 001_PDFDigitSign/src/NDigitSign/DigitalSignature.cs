@@ -15,11 +15,6 @@ namespace Jaldelio.NDigitSign
             this.signedData = signedData;
         }
 
-        public CmsSignedData SignedData
-        {
-            get { return signedData; }
-        }
-
         /// <summary>
         /// The DER encoding of the signature.
         /// </summary>
