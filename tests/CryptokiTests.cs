@@ -115,15 +115,10 @@ namespace Security.Tests
             Assert.NotEqual(0, rsaGen.Flags & MechanismInfo.CKF_GENERATE_KEY_PAIR);
             Assert.True(rsaGen.MinKeySize > 0 && rsaGen.MaxKeySize >= rsaGen.MinKeySize);
 
-            int named = 0;
             foreach (MechanismInfo info in mechanisms)
             {
-                if (!info.ToString().StartsWith("Unrecognized"))
-                {
-                    named++;
-                }
+                Assert.DoesNotContain("Unrecognized", info.ToString());
             }
-            Assert.True(named >= 10);
         }
 
         [Fact]

@@ -138,6 +138,9 @@ namespace Security.Tests
             Assert.True(aes.Local && aes.Encrypt && !aes.Derive);
             Assert.Equal("AES_KEY_GEN", aes.KeyGenMechanismTypeName);
             Assert.Equal(16, aes.KeyValue.Length);
+            Key des3 = (Key)m_session.GenerateKey(Mechanism.DES3_KEY_GEN, Template(ObjectAttribute.CKA_TOKEN, false));
+            Assert.Equal("DES3", des3.KeyTypeName);
+            Assert.Equal("DES3_KEY_GEN", des3.KeyGenMechanismTypeName);
 
             DomainParameters dsa = (DomainParameters)m_session.GenerateKey(Mechanism.DSA_PARAMETER_GEN,
                 Template(ObjectAttribute.CKA_TOKEN, false, ObjectAttribute.CKA_PRIME_BITS, 1024));

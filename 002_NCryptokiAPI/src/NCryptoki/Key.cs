@@ -18,7 +18,40 @@ namespace Jaldelio.NCryptoki
         public const int CKK_X9_42_DH = 0x00000004;
         public const int CKK_KEA = 0x00000005;
         public const int CKK_GENERIC_SECRET = 0x00000010;
+        public const int CKK_RC2 = 0x00000011;
+        public const int CKK_RC4 = 0x00000012;
+        public const int CKK_DES = 0x00000013;
+        public const int CKK_DES2 = 0x00000014;
+        public const int CKK_DES3 = 0x00000015;
+        public const int CKK_CAST = 0x00000016;
+        public const int CKK_CAST3 = 0x00000017;
+        public const int CKK_CAST5 = 0x00000018;
+        public const int CKK_RC5 = 0x00000019;
+        public const int CKK_IDEA = 0x0000001A;
+        public const int CKK_SKIPJACK = 0x0000001B;
+        public const int CKK_BATON = 0x0000001C;
+        public const int CKK_JUNIPER = 0x0000001D;
+        public const int CKK_CDMF = 0x0000001E;
         public const int CKK_AES = 0x0000001F;
+        public const int CKK_BLOWFISH = 0x00000020;
+        public const int CKK_TWOFISH = 0x00000021;
+        public const int CKK_SECURID = 0x00000022;
+        public const int CKK_HOTP = 0x00000023;
+        public const int CKK_ACTI = 0x00000024;
+        public const int CKK_CAMELLIA = 0x00000025;
+        public const int CKK_ARIA = 0x00000026;
+        public const int CKK_MD5_HMAC = 0x00000027;
+        public const int CKK_SHA_1_HMAC = 0x00000028;
+        public const int CKK_RIPEMD128_HMAC = 0x00000029;
+        public const int CKK_RIPEMD160_HMAC = 0x0000002A;
+        public const int CKK_SHA256_HMAC = 0x0000002B;
+        public const int CKK_SHA384_HMAC = 0x0000002C;
+        public const int CKK_SHA512_HMAC = 0x0000002D;
+        public const int CKK_SHA224_HMAC = 0x0000002E;
+        public const int CKK_SEED = 0x0000002F;
+        public const int CKK_GOSTR3410 = 0x00000030;
+        public const int CKK_GOSTR3411 = 0x00000031;
+        public const int CKK_GOST28147 = 0x00000032;
 
         internal Key(int newSession, int objH, INCryptokiMngd pkcs11Internal) : base(newSession, objH, pkcs11Internal)
         {

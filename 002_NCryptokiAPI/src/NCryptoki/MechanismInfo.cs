@@ -102,7 +102,7 @@ namespace Jaldelio.NCryptoki
                     }
                 }
 
-                return "Unrecognized 0x" + string.Format("{0:X8}", _type) + "}";
+                return "Unrecognized 0x" + string.Format("{0:X8}", _type);
             }
         }
 
