@@ -257,6 +257,9 @@ namespace Security.Tests
             Assert.Equal(cipher, parts);
             Assert.Equal(0, m_session.DecryptInit(cbc, aes));
             Assert.Equal(plain, m_session.Decrypt(cipher));
+            Assert.Equal(0, m_session.DecryptInit(cbc, aes));
+            Assert.Equal(plain, m_session.DecryptUpdate(parts.Take(20).ToArray())
+                .Concat(m_session.DecryptUpdate(parts.Skip(20).ToArray())).Concat(m_session.DecryptFinal()).ToArray());
 
             cbc.Parameter = new byte[] { 1 };   // an IV of the wrong length
             Assert.NotEqual(0, m_session.EncryptInit(cbc, aes));

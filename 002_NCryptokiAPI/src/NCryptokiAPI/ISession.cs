@@ -34,6 +34,13 @@ namespace Jaldelio.NCryptoki
 		byte[] DecryptFinal();
 
 		/// <summary>
+		/// Continues a multiple-part decryption operation.
+		/// </summary>
+		/// <param name="data">The encrypted buffer of data to be decrypted.</param>
+		/// <returns>The decrypted buffer of data.</returns>
+		byte[] DecryptUpdate([In, MarshalAs(UnmanagedType.LPArray)] byte[] data);
+
+		/// <summary>
 		/// Initializes a decryption operation.
 		/// </summary>
 		/// <param name="mech">The decryption mechanism to be used.</param>

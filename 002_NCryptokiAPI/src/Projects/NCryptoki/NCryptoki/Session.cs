@@ -274,6 +274,15 @@ namespace Jaldelio.NCryptoki {
             return (Key)CryptokiObject.Create(m_session, handle, m_provider);            
         }
 
+        public byte[] DecryptUpdate([In, MarshalAs(UnmanagedType.LPArray, SizeConst = 0)] byte[] data) {
+            List<byte> retData = new List<byte>();
+            long rv = m_provider.C_DecryptUpdate(m_session, data, retData);
+            if (rv != (long)Err.Ok) {
+                throw new CryptokiException(rv);
+            }
+            return retData.ToArray();
+        }
+
         public byte[] DecryptFinal() {
             List<byte> retData = new List<byte>();
             long rv = m_provider.C_DecryptFinal(m_session, retData);
