@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Runtime.InteropServices;
 using System.Security.Cryptography.X509Certificates;
@@ -72,7 +73,7 @@ namespace Jaldelio.NCryptoki
 		{
 			int i;
 			Byte[] rawPFX = new Byte [2000];
-			FileStream fs = new FileStream(filePath, FileMode.Open);
+			FileStream fs = new FileStream(filePath, FileMode.Open, FileAccess.Read);
 			MemoryStream ms = new MemoryStream();
 
 			while((i = fs.Read(rawPFX, 0,  rawPFX.Length)) == rawPFX.Length)
@@ -96,7 +97,7 @@ namespace Jaldelio.NCryptoki
 		{
 			int i;
 			Byte[] cert = new Byte [2000];
-			FileStream fs = new FileStream(filePath, FileMode.Open);
+			FileStream fs = new FileStream(filePath, FileMode.Open, FileAccess.Read);
 			MemoryStream ms = new MemoryStream();
 
 			while((i = fs.Read(cert, 0,  cert.Length)) == cert.Length)
@@ -133,11 +134,17 @@ namespace Jaldelio.NCryptoki
 		{
 			CryptokiCollection attList = new CryptokiCollection();
 
+			// The serial number attribute holds the DER encoding of the INTEGER; GetSerialNumber gives its bytes low first.
+			byte[] serial = cert.GetSerialNumber();
+			Array.Reverse(serial);
+			List<byte> derSerial = new List<byte>(new byte[] { 0x02, (byte)serial.Length });
+			derSerial.AddRange(serial);
+
 			attList.Add(new ObjectAttribute(ObjectAttribute.CKA_CLASS, ObjectClass.CKO_CERTIFICATE));
 			attList.Add(new ObjectAttribute(ObjectAttribute.CKA_CERTIFICATE_TYPE, CertificateType.CKC_X_509));
 			attList.Add(new ObjectAttribute(ObjectAttribute.CKA_SUBJECT, cert.SubjectName.RawData));
 			attList.Add(new ObjectAttribute(ObjectAttribute.CKA_ISSUER, cert.IssuerName.RawData));
-			attList.Add(new ObjectAttribute(ObjectAttribute.CKA_SERIAL_NUMBER, cert.SerialNumber));
+			attList.Add(new ObjectAttribute(ObjectAttribute.CKA_SERIAL_NUMBER, derSerial));
 			attList.Add(new ObjectAttribute(ObjectAttribute.CKA_ID, id));
 			attList.Add(new ObjectAttribute(ObjectAttribute.CKA_LABEL, label));
 			attList.Add(new ObjectAttribute(ObjectAttribute.CKA_TOKEN, true));
