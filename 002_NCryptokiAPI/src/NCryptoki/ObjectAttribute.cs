@@ -186,7 +186,7 @@ namespace Jaldelio.NCryptoki
                     case CKA_SECONDARY_AUTH:
                     case CKA_RESET_ON_INIT:
                     case CKA_HAS_RESET:
-                        return (_value[0] == 0) ? false : true;
+                        return (_value == null || _value[0] == 0) ? false : true;
 
                     case CKA_CLASS:
                     case CKA_CERTIFICATE_TYPE:
@@ -198,7 +198,7 @@ namespace Jaldelio.NCryptoki
                     case CKA_KEY_GEN_MECHANISM:
                     case CKA_AUTH_PIN_FLAGS:
                     case CKA_HW_FEATURE_TYPE:
-                        return (int)(_value[0] + ((_value[1] << 8) & 0xff00) + ((_value[2] << 16) & 0xff0000) + ((_value[3] << 24) & 0xff000000));
+                        return (_value == null) ? 0 : (int)(_value[0] + ((_value[1] << 8) & 0xff00) + ((_value[2] << 16) & 0xff0000) + ((_value[3] << 24) & 0xff000000));
 
                     case CKA_LABEL:
                     case CKA_APPLICATION:
@@ -245,10 +245,13 @@ namespace Jaldelio.NCryptoki
                     b[1] = (byte)((((ulong)value) & 0xff00) >> 8);
                     b[2] = (byte)((((ulong)value) & 0xff0000) >> 16);
                     b[3] = (byte)((((ulong)value) & 0xff000000) >> 24);
-                    b[4] = (byte)((((ulong)value) & 0xff00000000) >> 32);
-                    b[5] = (byte)((((ulong)value) & 0xff0000000000) >> 40);
-                    b[6] = (byte)((((ulong)value) & 0xff000000000000) >> 48);
-                    b[7] = (byte)((((ulong)value) & 0xff00000000000000) >> 56);
+                    if (b.Length == 8)
+                    { // a 32-bit process holds a CK_ULONG in four bytes
+                        b[4] = (byte)((((ulong)value) & 0xff00000000) >> 32);
+                        b[5] = (byte)((((ulong)value) & 0xff0000000000) >> 40);
+                        b[6] = (byte)((((ulong)value) & 0xff000000000000) >> 48);
+                        b[7] = (byte)((((ulong)value) & 0xff00000000000000) >> 56);
+                    }
                     _value = b;
                 }
                 else if ((value is int) || (value is Int32))
@@ -342,7 +345,7 @@ namespace Jaldelio.NCryptoki
                     }
                 }
 
-                return "Unrecognized 0x" + string.Format("{0:X8}", _type) + "}";
+                return "Unrecognized 0x" + string.Format("{0:X8}", _type);
             }
         }
     }   // end of ObjectAttribute class
