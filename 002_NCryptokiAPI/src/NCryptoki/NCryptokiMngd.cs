@@ -517,14 +517,25 @@ namespace Jaldelio.NCryptoki.CryptokiInternal
             return WithMechanism(mech, (ref CK_MECHANISM m) => _library.C_VerifyRecoverInit(U(hSession), ref m, U(hKey)));
         }
 
-        // Recovers the data from the signature into the data buffer.
+        // Recovers the data from the signature into the data buffer: an array is filled from its start, a list grows.
         public override int C_VerifyRecover(int hSession, IList<byte> data, IList<byte> signature)
         {
             List<byte> recovered = new List<byte>();
             int rv = Output((byte[] o, ref NativeULong l) => _library.C_VerifyRecover(U(hSession), Bytes(signature), Length(signature), o, ref l), recovered);
-            for (int i = 0; i < recovered.Count && i < data.Count; i++)
+            if (data.IsReadOnly && recovered.Count > data.Count)
             {
-                data[i] = recovered[i];
+                return (int)CKR.CKR_BUFFER_TOO_SMALL;
+            }
+            for (int i = 0; i < recovered.Count; i++)
+            {
+                if (i < data.Count)
+                {
+                    data[i] = recovered[i];
+                }
+                else
+                {
+                    data.Add(recovered[i]);
+                }
             }
             return rv;
         }

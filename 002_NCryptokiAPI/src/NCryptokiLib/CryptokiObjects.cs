@@ -49,14 +49,24 @@ namespace Jaldelio.NCryptoki
 
             if (lRes != 0)
             {
+                mMgrp.C_FindObjectsFinal(mnSessionHandle);
                 throw new CryptokiException(lRes);
             }
 
             CryptokiCollection arObjList = new CryptokiCollection();
 
-            foreach (int objhdl in objahdls)
+            try
             {
-                arObjList.Add(CryptokiObject.Create(mnSessionHandle, objhdl, mMgrp));
+                foreach (int objhdl in objahdls)
+                {
+                    arObjList.Add(CryptokiObject.Create(mnSessionHandle, objhdl, mMgrp));
+                }
+            }
+            catch
+            {
+                // ends the search before handing on the error, so later searches can start
+                mMgrp.C_FindObjectsFinal(mnSessionHandle);
+                throw;
             }
 
             lRes = mMgrp.C_FindObjectsFinal(mnSessionHandle);
