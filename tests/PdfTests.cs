@@ -112,6 +112,7 @@ namespace Security.Tests
             Assert.Equal("Rome", pkcs7.Location);
             string pdfsig = m_fixture.Run("pdfsig", signedPdf);
             Assert.Contains("Signature Type: adbe.pkcs7.sha1", pdfsig);
+            Assert.Contains("Signing Hash Algorithm: SHA-256", pdfsig);
             Assert.Contains("Signature Validation: Signature is Valid.", pdfsig);
         }
 

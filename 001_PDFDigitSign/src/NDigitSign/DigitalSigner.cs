@@ -35,7 +35,7 @@ namespace Jaldelio.NDigitSign
         }
 
         /// <summary>
-        /// Signs data (SHA-1 with RSA on the token).
+        /// Signs data (SHA-256 with RSA on the token).
         /// </summary>
         /// <param name="detached">true: the signature leaves data out; false: data is encapsulated in it.</param>
         /// <param name="addSignedAttributes">true: signs the content type, signing time and message digest attributes; false: signs data directly.</param>
@@ -77,7 +77,7 @@ namespace Jaldelio.NDigitSign
         }
 
         /// <summary>
-        /// SHA-1 with RSA (CKM_SHA1_RSA_PKCS) by a private key on the token.
+        /// SHA-256 with RSA (CKM_SHA256_RSA_PKCS) by a private key on the token.
         /// </summary>
         private class TokenSignatureFactory : ISignatureFactory, IStreamCalculator<IBlockResult>
         {
@@ -93,7 +93,7 @@ namespace Jaldelio.NDigitSign
 
             public object AlgorithmDetails
             {
-                get { return new AlgorithmIdentifier( PkcsObjectIdentifiers.Sha1WithRsaEncryption, DerNull.Instance ); }
+                get { return new AlgorithmIdentifier( PkcsObjectIdentifiers.Sha256WithRsaEncryption, DerNull.Instance ); }
             }
 
             public IStreamCalculator<IBlockResult> CreateCalculator()
@@ -109,7 +109,7 @@ namespace Jaldelio.NDigitSign
 
             public IBlockResult GetResult()
             {
-                int rv = session.SignInit( Mechanism.SHA1_RSA_PKCS, key );
+                int rv = session.SignInit( Mechanism.SHA256_RSA_PKCS, key );
                 if ( rv != ( int )Err.Ok )
                 {
                     throw new CryptokiException( rv );

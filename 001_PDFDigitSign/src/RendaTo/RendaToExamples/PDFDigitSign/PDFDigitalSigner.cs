@@ -137,7 +137,7 @@ namespace Jaldelio.NPDFDigitSign
             exc[PdfName.Contents] = estimatedSize * 2 + 2;
             appearance.PreClose(exc);
 
-            SHA1 sha = new SHA1CryptoServiceProvider();
+            SHA256 sha = new SHA256Managed();
             Stream rangeStream = appearance.RangeStream;
             int n = 0;
             byte[] buff = new byte[8192];
