@@ -517,25 +517,23 @@ namespace Jaldelio.NCryptoki.CryptokiInternal
             return WithMechanism(mech, (ref CK_MECHANISM m) => _library.C_VerifyRecoverInit(U(hSession), ref m, U(hKey)));
         }
 
-        // Recovers the data from the signature into the data buffer: an array is filled from its start, a list grows.
+        // Recovers the data from the signature: a list grows as with the other outputs, an array is filled from its start.
         public override int C_VerifyRecover(int hSession, IList<byte> data, IList<byte> signature)
         {
+            OutputCall call = (byte[] o, ref NativeULong l) => _library.C_VerifyRecover(U(hSession), Bytes(signature), Length(signature), o, ref l);
+            if (!data.IsReadOnly)
+            {
+                return Output(call, data);
+            }
             List<byte> recovered = new List<byte>();
-            int rv = Output((byte[] o, ref NativeULong l) => _library.C_VerifyRecover(U(hSession), Bytes(signature), Length(signature), o, ref l), recovered);
-            if (data.IsReadOnly && recovered.Count > data.Count)
+            int rv = Output(call, recovered);
+            if (recovered.Count > data.Count)
             {
                 return (int)CKR.CKR_BUFFER_TOO_SMALL;
             }
             for (int i = 0; i < recovered.Count; i++)
             {
-                if (i < data.Count)
-                {
-                    data[i] = recovered[i];
-                }
-                else
-                {
-                    data.Add(recovered[i]);
-                }
+                data[i] = recovered[i];
             }
             return rv;
         }
