@@ -15,12 +15,12 @@ namespace Jaldelio.NCryptoki
 
         public byte[] ECParameters
         {
-            get { return (byte[])this.Attributes[384].AttributeValue;}
+            get { return (byte[])this.Attributes[ObjectAttribute.CKA_ECDSA_PARAMS].AttributeValue;}
         }
 
         public byte[] ECPoint
         {
-            get { return (byte[])this.Attributes[385].AttributeValue;}
+            get { return (byte[])this.Attributes[ObjectAttribute.CKA_EC_POINT].AttributeValue;}
         }
     }
 }

@@ -15,11 +15,11 @@ namespace Jaldelio.NCryptoki {
         }
 
         public int FeatureType {
-            get { return (int) this.Attributes[768].AttributeValue; }
+            get { return (int) this.Attributes[ObjectAttribute.CKA_HW_FEATURE_TYPE].AttributeValue; }
         }
 
         public byte[] FeatureValue {
-            get { return (byte[]) this.Attributes[17].AttributeValue; }
+            get { return (byte[]) this.Attributes[ObjectAttribute.CKA_VALUE].AttributeValue; }
         }
     }
 }

@@ -140,7 +140,7 @@ namespace Jaldelio.NCryptoki
     {
         internal SecretKey(int newSession, int objH, INCryptokiMngd pkcs11Internal) : base(newSession, objH, pkcs11Internal)
         {
-            Class = 4;//CKO_SECRET_KEY
+            Class = ObjectClass.CKO_SECRET_KEY;
         }
 
         /// <summary>
@@ -172,7 +172,7 @@ namespace Jaldelio.NCryptoki
         internal PrivateKey(int newSession, int objH, INCryptokiMngd pkcs11Internal)
             : base(newSession, objH, pkcs11Internal)
         {
-            Class = 3;//CKO_PRIVATE_KEY
+            Class = ObjectClass.CKO_PRIVATE_KEY;
         }
 
         /// <summary>
@@ -259,7 +259,7 @@ namespace Jaldelio.NCryptoki
         internal PublicKey(int newSession, int objH, INCryptokiMngd pkcs11Internal)
             : base(newSession, objH, pkcs11Internal)
         {
-            Class = 2;//CKO_PUBLIC_KEY
+            Class = ObjectClass.CKO_PUBLIC_KEY;
         }
 
         /// <summary>

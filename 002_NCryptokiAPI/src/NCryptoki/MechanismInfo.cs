@@ -38,7 +38,7 @@ namespace Jaldelio.NCryptoki
         {
             this._type = mechType;
             long rc = pkcs11Internal.C_GetMechanismInfo(newSession, _type, this);
-            if (rc != 0)
+            if (rc != (int)Err.Ok)
             {
                 throw new CryptokiException(rc);
             }

@@ -49,7 +49,7 @@ namespace Jaldelio.NCryptoki
                 // note this method may result in a shallow copy of potentially sensistive supplied data, bad?
 
                 long lRes = mMgrp.C_SetAttributeValue(mnSession, mnHandleObj, boxatts);
-                if (lRes != 0)
+                if (lRes != (int)Err.Ok)
                 {
                     throw new CryptokiException(lRes);
                 }

@@ -34,7 +34,7 @@ namespace Jaldelio.NCryptoki
 
             long lRes = mMgrp.C_FindObjectsInit(mnSessionHandle, attList);
 
-            if (lRes != 0)
+            if (lRes != (int)Err.Ok)
             {
                 throw new CryptokiException(lRes);
             }
@@ -47,7 +47,7 @@ namespace Jaldelio.NCryptoki
 
             lRes = mMgrp.C_FindObjects(mnSessionHandle, nMaxCount, objahdls);
 
-            if (lRes != 0)
+            if (lRes != (int)Err.Ok)
             {
                 mMgrp.C_FindObjectsFinal(mnSessionHandle);
                 throw new CryptokiException(lRes);
@@ -71,7 +71,7 @@ namespace Jaldelio.NCryptoki
 
             lRes = mMgrp.C_FindObjectsFinal(mnSessionHandle);
 
-            if (lRes != 0)
+            if (lRes != (int)Err.Ok)
             {
                 throw new CryptokiException(lRes);
             }
@@ -98,7 +98,7 @@ namespace Jaldelio.NCryptoki
             int hObj = 0;
             long lRes = mMgrp.C_CreateObject(mnSessionHandle, attList, out hObj);
 
-            if (lRes != 0)
+            if (lRes != (int)Err.Ok)
             {
                 throw new CryptokiException(lRes);
             }

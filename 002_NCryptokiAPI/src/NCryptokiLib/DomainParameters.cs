@@ -14,7 +14,7 @@ namespace Jaldelio.NCryptoki
             : base(hObj, nSession, mgr)
         {
             // Domain parameters object class.
-            Class = 6;
+            Class = ObjectClass.CKO_DOMAIN_PARAMETERS;
         }
 
         public new bool Local

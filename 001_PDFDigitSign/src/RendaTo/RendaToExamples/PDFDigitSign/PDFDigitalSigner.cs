@@ -96,7 +96,7 @@ namespace Jaldelio.NPDFDigitSign
                 {
                     page = reader.NumberOfPages;
                 }
-                if (signaturePositionLowerLeftX == -1 || signaturePositionLowerLeftY == -1 || signaturePositionUpperRightX == -1 || signaturePositionUpperRightY == -1)
+                if (signaturePositionLowerLeftX == Auto || signaturePositionLowerLeftY == Auto || signaturePositionUpperRightX == Auto || signaturePositionUpperRightY == Auto)
                 {
                     iTextSharp.text.Rectangle rect = reader.GetPageSize(page);
                     signaturePositionLowerLeftX = (int)(rect.Width / 2);
@@ -142,7 +142,7 @@ namespace Jaldelio.NPDFDigitSign
             int n = 0;
             byte[] buff = new byte[8192];
 
-            while ((n = rangeStream.Read(buff, 0, 8192)) > 0)
+            while ((n = rangeStream.Read(buff, 0, buff.Length)) > 0)
             {
                 sha.TransformBlock(buff, 0, n, buff, 0);
             }
