@@ -10,8 +10,8 @@ namespace Jaldelio.NCryptoki {
         public const uint CKH_CLOCK = 2;
         public const uint CKH_USER_INTERFACE = 3;
 
-        internal HardwareFeature(int t, int objectid, INCryptokiMngd cryptokiMngd) : 
-            base(t, objectid, cryptokiMngd) {
+        internal HardwareFeature(int session, int handle, INCryptokiMngd cryptoki) : 
+            base(session, handle, cryptoki) {
         }
 
         public int FeatureType {

@@ -68,7 +68,7 @@ namespace Jaldelio.NCryptoki
 
         public abstract int C_EncryptInit(int hSession, Mechanism mech, int hKey);
         public abstract int C_EncryptUpdate(int hSession, IList<byte> part, IList<byte> encrypt);
-        public abstract int C_EncryptFinal(int hSession, IList<byte> digest);
+        public abstract int C_EncryptFinal(int hSession, IList<byte> encrypt);
         public abstract int C_Encrypt(int hSession, IList<byte> data, IList<byte> encrypt);
 
         public abstract int C_DigestEncryptUpdate(int hSession, IList<byte> part, IList<byte> encrypt);
@@ -77,13 +77,13 @@ namespace Jaldelio.NCryptoki
         public abstract int C_DecryptInit(int hSession, Mechanism mech, int hKey);
         public abstract int C_DecryptUpdate(int hSession, IList<byte> part, IList<byte> decrypt);
         public abstract int C_DecryptDigestUpdate(int hSession, IList<byte> part, IList<byte> decrypt);
-        public abstract int C_DecryptFinal(int hSession, IList<byte> digest);
+        public abstract int C_DecryptFinal(int hSession, IList<byte> decrypt);
         public abstract int C_Decrypt(int hSession, IList<byte> data, IList<byte> decrypt);
         
         public abstract int C_DecryptVerifyUpdate(int hSession, IList<byte> part, IList<byte> decrypt);
 
         //Key management functions
-        public abstract int C_WrapKey(int hSession, Mechanism mech, int hWrappingKey, int hKey, IList<byte> wrapepdKey);
+        public abstract int C_WrapKey(int hSession, Mechanism mech, int hWrappingKey, int hKey, IList<byte> wrappedKey);
         public abstract int C_UnwrapKey(int hSession, Mechanism pMechanism, int hUnwrappingKey, IList<byte> pWrappedKey, ICollection attrsColl, out int hKey);
         public abstract int C_DigestKey(int hSession, int hKey);
 

@@ -8,8 +8,8 @@ namespace Jaldelio.NCryptoki
     [Guid("505B1F81-1089-4227-8F91-6776790D1526")]
     public class KEAPrivateKey : DSAPrivateKey
     {
-        internal KEAPrivateKey(int t, int objectid, INCryptokiMngd cryptokiMngd) : 
-                base(t, objectid, cryptokiMngd)
+        internal KEAPrivateKey(int session, int handle, INCryptokiMngd cryptoki) : 
+                base(session, handle, cryptoki)
         {
         }
     }
@@ -19,8 +19,8 @@ namespace Jaldelio.NCryptoki
     [Guid("8B588B67-2547-4789-8C84-D71FE1235200")]
     public class KEAPublicKey : DSAPublicKey
     {
-        internal KEAPublicKey(int t, int objectid, INCryptokiMngd cryptokiMngd) : 
-                base(t, objectid, cryptokiMngd)
+        internal KEAPublicKey(int session, int handle, INCryptokiMngd cryptoki) : 
+                base(session, handle, cryptoki)
         {
         }
     }

@@ -53,7 +53,7 @@ namespace Jaldelio.NCryptoki
         public const int CKK_GOSTR3411 = 0x00000031;
         public const int CKK_GOST28147 = 0x00000032;
 
-        internal Key(int newSession, int objH, INCryptokiMngd pkcs11Internal) : base(newSession, objH, pkcs11Internal)
+        internal Key(int session, int handle, INCryptokiMngd cryptoki) : base(session, handle, cryptoki)
         {
         }
 
@@ -138,7 +138,7 @@ namespace Jaldelio.NCryptoki
     [Guid("33509F04-B327-40d8-80DF-151930C33770")]
     public class SecretKey : Key, ISecretKey
     {
-        internal SecretKey(int newSession, int objH, INCryptokiMngd pkcs11Internal) : base(newSession, objH, pkcs11Internal)
+        internal SecretKey(int session, int handle, INCryptokiMngd cryptoki) : base(session, handle, cryptoki)
         {
             Class = ObjectClass.CKO_SECRET_KEY;
         }
@@ -169,8 +169,8 @@ namespace Jaldelio.NCryptoki
     [Guid("4F5F70E7-C8F8-43c5-B404-E2454A96F68F")]
     public class PrivateKey : Key, IPrivateKey
     {
-        internal PrivateKey(int newSession, int objH, INCryptokiMngd pkcs11Internal)
-            : base(newSession, objH, pkcs11Internal)
+        internal PrivateKey(int session, int handle, INCryptokiMngd cryptoki)
+            : base(session, handle, cryptoki)
         {
             Class = ObjectClass.CKO_PRIVATE_KEY;
         }
@@ -256,8 +256,8 @@ namespace Jaldelio.NCryptoki
     [Guid("BF7B60FE-8DF4-4039-80A1-23454A942C67")]
     public class PublicKey : Key, IPublicKey
     {
-        internal PublicKey(int newSession, int objH, INCryptokiMngd pkcs11Internal)
-            : base(newSession, objH, pkcs11Internal)
+        internal PublicKey(int session, int handle, INCryptokiMngd cryptoki)
+            : base(session, handle, cryptoki)
         {
             Class = ObjectClass.CKO_PUBLIC_KEY;
         }
@@ -310,8 +310,8 @@ namespace Jaldelio.NCryptoki
     [Guid("FA4590F4-F0AC-44e3-A487-34A429564827")]
     public class RSAPrivateKey : PrivateKey, IRSAPrivateKey
     {
-        internal RSAPrivateKey(int newSession, int objH, INCryptokiMngd pkcs11Internal)
-            : base(newSession, objH, pkcs11Internal)
+        internal RSAPrivateKey(int session, int handle, INCryptokiMngd cryptoki)
+            : base(session, handle, cryptoki)
         {
         }
 
@@ -388,8 +388,8 @@ namespace Jaldelio.NCryptoki
     [Guid("3FCABE49-1999-46b6-9E2C-0E71C2B95CDA")]
     public class RSAPublicKey : PublicKey, IRSAPublicKey
     {
-        internal RSAPublicKey(int newSession, int objH, INCryptokiMngd pkcs11Internal)
-            : base(newSession, objH, pkcs11Internal)
+        internal RSAPublicKey(int session, int handle, INCryptokiMngd cryptoki)
+            : base(session, handle, cryptoki)
         {
         }
 

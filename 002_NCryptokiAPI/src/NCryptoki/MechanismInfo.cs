@@ -34,10 +34,10 @@ namespace Jaldelio.NCryptoki
         public int _maxKeySize;
         public int _flags;
 
-        internal MechanismInfo(int newSession, int mechType, INCryptokiMngd pkcs11Internal)
+        internal MechanismInfo(int slotId, int mechType, INCryptokiMngd pkcs11Internal)
         {
             this._type = mechType;
-            long rc = pkcs11Internal.C_GetMechanismInfo(newSession, _type, this);
+            long rc = pkcs11Internal.C_GetMechanismInfo(slotId, _type, this);
             if (rc != (int)Err.Ok)
             {
                 throw new CryptokiException(rc);

@@ -548,9 +548,9 @@ namespace Jaldelio.NCryptoki.CryptokiInternal
             return Output((byte[] o, ref NativeULong l) => _library.C_EncryptUpdate(U(hSession), Bytes(part), Length(part), o, ref l), encrypt);
         }
 
-        public override int C_EncryptFinal(int hSession, IList<byte> digest)
+        public override int C_EncryptFinal(int hSession, IList<byte> encrypt)
         {
-            return Output((byte[] o, ref NativeULong l) => _library.C_EncryptFinal(U(hSession), o, ref l), digest);
+            return Output((byte[] o, ref NativeULong l) => _library.C_EncryptFinal(U(hSession), o, ref l), encrypt);
         }
 
         public override int C_Encrypt(int hSession, IList<byte> data, IList<byte> encrypt)
@@ -583,9 +583,9 @@ namespace Jaldelio.NCryptoki.CryptokiInternal
             return Output((byte[] o, ref NativeULong l) => _library.C_DecryptDigestUpdate(U(hSession), Bytes(part), Length(part), o, ref l), decrypt);
         }
 
-        public override int C_DecryptFinal(int hSession, IList<byte> digest)
+        public override int C_DecryptFinal(int hSession, IList<byte> decrypt)
         {
-            return Output((byte[] o, ref NativeULong l) => _library.C_DecryptFinal(U(hSession), o, ref l), digest);
+            return Output((byte[] o, ref NativeULong l) => _library.C_DecryptFinal(U(hSession), o, ref l), decrypt);
         }
 
         public override int C_Decrypt(int hSession, IList<byte> data, IList<byte> decrypt)
@@ -599,12 +599,12 @@ namespace Jaldelio.NCryptoki.CryptokiInternal
         }
 
         //Key management functions
-        public override int C_WrapKey(int hSession, Mechanism mech, int hWrappingKey, int hKey, IList<byte> wrapepdKey)
+        public override int C_WrapKey(int hSession, Mechanism mech, int hWrappingKey, int hKey, IList<byte> wrappedKey)
         {
             return WithMechanism(mech, (ref CK_MECHANISM m) =>
             {
                 CK_MECHANISM ckMech = m;
-                return (CKR)Output((byte[] o, ref NativeULong l) => _library.C_WrapKey(U(hSession), ref ckMech, U(hWrappingKey), U(hKey), o, ref l), wrapepdKey);
+                return (CKR)Output((byte[] o, ref NativeULong l) => _library.C_WrapKey(U(hSession), ref ckMech, U(hWrappingKey), U(hKey), o, ref l), wrappedKey);
             });
         }
 

@@ -10,8 +10,8 @@ namespace Jaldelio.NCryptoki
 
     public class Clock : HardwareFeature, IClock
     {
-        internal Clock(int hObj, int nSession, INCryptokiMngd mgr)
-            : base(hObj, nSession, mgr)
+        internal Clock(int hSession, int hObj, INCryptokiMngd mgr)
+            : base(hSession, hObj, mgr)
         {
         }
 

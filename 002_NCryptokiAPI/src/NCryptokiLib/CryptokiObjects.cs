@@ -41,11 +41,11 @@ namespace Jaldelio.NCryptoki
 
             // Array capacity should be set to the max count
 
-            List<int> objahdls = new List<int>(nMaxCount);
+            List<int> objhdls = new List<int>(nMaxCount);
 
             // Call the find method
 
-            lRes = mMgrp.C_FindObjects(mnSessionHandle, nMaxCount, objahdls);
+            lRes = mMgrp.C_FindObjects(mnSessionHandle, nMaxCount, objhdls);
 
             if (lRes != (int)Err.Ok)
             {
@@ -57,7 +57,7 @@ namespace Jaldelio.NCryptoki
 
             try
             {
-                foreach (int objhdl in objahdls)
+                foreach (int objhdl in objhdls)
                 {
                     arObjList.Add(CryptokiObject.Create(mnSessionHandle, objhdl, mMgrp));
                 }

@@ -10,8 +10,8 @@ namespace Jaldelio.NCryptoki
 
     public class DHPrivateKey : PrivateKey, IDHPrivateKey
     {
-        internal DHPrivateKey(int hObj, int nSession, INCryptokiMngd mgr)
-            : base(hObj, nSession, mgr)
+        internal DHPrivateKey(int hSession, int hObj, INCryptokiMngd mgr)
+            : base(hSession, hObj, mgr)
         {
         }
         

@@ -10,7 +10,7 @@ namespace Jaldelio.NCryptoki
 
     public class DHPublicKey : PublicKey, IDHPublicKey
     {
-        internal DHPublicKey(int hObj, int nSession, INCryptokiMngd mgr) : base(hObj, nSession, mgr)
+        internal DHPublicKey(int hSession, int hObj, INCryptokiMngd mgr) : base(hSession, hObj, mgr)
         {
         }
 

@@ -10,8 +10,8 @@ namespace Jaldelio.NCryptoki
 
     public class DSAPrivateKey : PrivateKey, IDSAPrivateKey
     {
-        internal DSAPrivateKey(int hObj, int nSession, INCryptokiMngd mgr)
-            : base(hObj, nSession, mgr)
+        internal DSAPrivateKey(int hSession, int hObj, INCryptokiMngd mgr)
+            : base(hSession, hObj, mgr)
         {
         }
 

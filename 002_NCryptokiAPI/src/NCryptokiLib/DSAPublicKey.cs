@@ -10,8 +10,8 @@ namespace Jaldelio.NCryptoki
 
     public class DSAPublicKey : PublicKey, IDSAPublicKey
     {
-        internal DSAPublicKey(int hObj, int nSession, INCryptokiMngd mgr)
-            : base(hObj, nSession, mgr)
+        internal DSAPublicKey(int hSession, int hObj, INCryptokiMngd mgr)
+            : base(hSession, hObj, mgr)
         {
         }
 

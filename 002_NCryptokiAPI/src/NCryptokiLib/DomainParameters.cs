@@ -10,8 +10,8 @@ namespace Jaldelio.NCryptoki
 
     public class DomainParameters : Key, IDomainParameters
     {
-        internal DomainParameters(int hObj, int nSession, INCryptokiMngd mgr)
-            : base(hObj, nSession, mgr)
+        internal DomainParameters(int hSession, int hObj, INCryptokiMngd mgr)
+            : base(hSession, hObj, mgr)
         {
             // Domain parameters object class.
             Class = ObjectClass.CKO_DOMAIN_PARAMETERS;

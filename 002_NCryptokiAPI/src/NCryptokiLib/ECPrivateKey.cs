@@ -10,8 +10,8 @@ namespace Jaldelio.NCryptoki
 
     public class ECPrivateKey : PrivateKey, IECPrivateKey
     {
-        internal ECPrivateKey(int hObj, int nSession, INCryptokiMngd mgr)
-            : base(hObj, nSession, mgr)
+        internal ECPrivateKey(int hSession, int hObj, INCryptokiMngd mgr)
+            : base(hSession, hObj, mgr)
         {
         }
 

@@ -8,8 +8,8 @@ namespace Jaldelio.NCryptoki
     [Guid("C9F18C70-9D82-4569-871C-0A9E53E5F278")]
     public class ECPublicKey : PublicKey, IECPublicKey
     {
-        internal ECPublicKey(int t, int objectid, INCryptokiMngd cryptokiMngd) : 
-                base(t, objectid, cryptokiMngd)
+        internal ECPublicKey(int session, int handle, INCryptokiMngd cryptoki) : 
+                base(session, handle, cryptoki)
         {
         }
 
