@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Runtime.InteropServices;
 using System.Security.Cryptography.X509Certificates;
-using Jaldelio.NCryptoki;
 
 namespace Jaldelio.NCryptoki
 {

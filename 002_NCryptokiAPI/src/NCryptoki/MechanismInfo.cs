@@ -93,7 +93,7 @@ namespace Jaldelio.NCryptoki
                 {
                     if (member.MemberType == System.Reflection.MemberTypes.Property)
                     {
-                        string name = member.Name.Replace("System.Reflection.MemberInfo.", string.Empty);
+                        string name = member.Name;
                         Mechanism m = (Mechanism) t.InvokeMember(name, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.GetProperty, null, null, null);
                         if (_type == m.MechanismType)
                         {

@@ -229,7 +229,7 @@ namespace Jaldelio.NCryptoki
             }
             set
             {
-                if ((value is uint) || (value is UInt32))
+                if (value is uint)
                 {
                     byte[] b = new byte[4];
                     b[0] = (byte)(((uint)value) & 0xff);
@@ -238,7 +238,7 @@ namespace Jaldelio.NCryptoki
                     b[3] = (byte)((((uint)value) & 0xff000000) >> 24);
                     _value = b;
                 }
-                else if ((value is ulong) || (value is UInt64))
+                else if (value is ulong)
                 {
                     byte[] b = new byte[System.IntPtr.Size];
                     b[0] = (byte)(((ulong)value) & 0xff);
@@ -254,7 +254,7 @@ namespace Jaldelio.NCryptoki
                     }
                     _value = b;
                 }
-                else if ((value is int) || (value is Int32))
+                else if (value is int)
                 {
                     byte[] b = new byte[4];
                     b[0] = (byte)(((int)value) & 0xff);
@@ -263,26 +263,26 @@ namespace Jaldelio.NCryptoki
                     b[3] = (byte)((((int)value) & 0xff000000) >> 24);
                     _value = b;
                 }
-                else if ((value is short) || (value is Int16))
+                else if (value is short)
                 {
                     byte[] b = new byte[2];
                     b[0] = (byte)(((short)value) & 0xff);
                     b[1] = (byte)((((short)value) & 0xff00) >> 8);
                     _value = b;
                 }
-                else if ((value is byte) || (value is Byte))
+                else if (value is byte)
                 {
                     byte[] b = new byte[1];
                     b[0] = (byte)value;
                     _value = b;
                 }
-                else if ((value is bool) || (value is Boolean))
+                else if (value is bool)
                 {
                     byte[] b = new byte[1];
                     b[0] = (byte)(((bool)value) ? 1 : 0);
                     _value = b;
                 }
-                else if ((value is string) || (value is String))
+                else if (value is string)
                 {
                     _value = Encoding.Default.GetBytes((string)value); // transform unicode char to byte
                 }
@@ -333,7 +333,7 @@ namespace Jaldelio.NCryptoki
                 System.Reflection.MemberInfo[] members = t.GetMembers(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public);
                 foreach (System.Reflection.MemberInfo member in members)
                 {
-                    string name = member.Name.Replace("System.Reflection.MemberInfo.", string.Empty);
+                    string name = member.Name;
                     if (!name.StartsWith("CKA_"))
                     {
                         continue;

@@ -95,7 +95,7 @@ namespace Jaldelio.NCryptoki
         
         public CryptokiObject Create(CryptokiCollection attList)
         {
-            int hObj = 0;
+            int hObj;
             long lRes = mMgrp.C_CreateObject(mnSessionHandle, attList, out hObj);
 
             if (lRes != (int)Err.Ok)

@@ -44,7 +44,7 @@ namespace Jaldelio.NCryptoki {
         #region IEnumerable Members
 
         public System.Collections.IEnumerator GetEnumerator() {
-            return m_list.GetEnumerator(); ;
+            return m_list.GetEnumerator();
         }
 
         #endregion

@@ -24,8 +24,7 @@ namespace Jaldelio.NCryptoki {
 			get {
 				MechanismList ml = new MechanismList();
 				List<int> mechs = new List<int>();
-				int rv =0;
-                rv = m_cryptoki.C_GetMechanismList(m_slot.SlotID, mechs);
+				int rv = m_cryptoki.C_GetMechanismList(m_slot.SlotID, mechs);
 				if (rv != (int)Err.Ok) {
 					throw new CryptokiException(rv);
 				}
@@ -49,14 +48,12 @@ namespace Jaldelio.NCryptoki {
 		}
 		
 		public Session OpenSession(int flags) {
-			Session s = new Session(this, flags, null, null, m_cryptoki);
-			return s;
+			return new Session(this, flags, null, null, m_cryptoki);
 		}
 
         [ComVisible(false)]
         public Session OpenSession(int flags, object app, Delegate notify) {
-            Session s = new Session(this, flags, app, notify, m_cryptoki);
-            return s;
+            return new Session(this, flags, app, notify, m_cryptoki);
         }
 
 		public override string ToString() {

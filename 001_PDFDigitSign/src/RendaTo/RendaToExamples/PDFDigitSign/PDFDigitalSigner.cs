@@ -65,8 +65,6 @@ namespace Jaldelio.NPDFDigitSign
                 reader = new PdfReader(sourceFilename, System.Text.Encoding.ASCII.GetBytes(ownerPasswordSourceFilename) );
             }
 
-            long length = reader.FileLength;
-
             PdfStamper stamper;
             System.Security.Cryptography.X509Certificates.X509Certificate2 systemCertificate = Jaldelio.NCryptoki.Utils.ConvertCertificate( (Jaldelio.NCryptoki.X509Certificate)certificate );
 

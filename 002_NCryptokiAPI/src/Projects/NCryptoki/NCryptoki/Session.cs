@@ -24,11 +24,10 @@ namespace Jaldelio.NCryptoki {
         CryptokiObjects m_objs;
 
         internal Session(Token t, int flags, object app, Delegate notify, INCryptokiMngd cryptoki) {
-            int rv = 0;
-            int session = 0;
+            int session;
 
             m_provider = cryptoki;
-            rv = m_provider.C_OpenSession(t.Slot.SlotID, flags, out session);
+            int rv = m_provider.C_OpenSession(t.Slot.SlotID, flags, out session);
             if (rv != (int)Err.Ok) {
                 throw new CryptokiException(rv);
             }
@@ -77,11 +76,8 @@ namespace Jaldelio.NCryptoki {
         }
 
         public int SetPIN(string oldPin, string newPin) {
-            byte[] aOldPin = null;
-            byte[] aNewPin = null;
-
-            aOldPin = ASCIIEncoding.Default.GetBytes(oldPin);
-            aNewPin = ASCIIEncoding.Default.GetBytes(newPin);
+            byte[] aOldPin = Encoding.Default.GetBytes(oldPin);
+            byte[] aNewPin = Encoding.Default.GetBytes(newPin);
 
             return m_provider.C_SetPIN(m_session, aOldPin, aNewPin);
         }
@@ -105,8 +101,7 @@ namespace Jaldelio.NCryptoki {
         }
 
         public int InitPIN(string pin) {
-            byte[] aPin = null;
-            aPin = ASCIIEncoding.Default.GetBytes(pin);
+            byte[] aPin = Encoding.Default.GetBytes(pin);
             return m_provider.C_InitPIN(m_session, aPin);
         }
 
@@ -330,8 +325,7 @@ namespace Jaldelio.NCryptoki {
 
         public Key UnwrapKey(Mechanism mech, Key unwrappingKey, [In, MarshalAs(UnmanagedType.LPArray, SizeConst = 0)] byte[] wrappedKey, CryptokiCollection attList) {
             int handle;
-            long rv = (long)Err.Ok;
-            rv = m_provider.C_UnwrapKey(m_session, mech, unwrappingKey.Handle, wrappedKey, attList, out handle);
+            long rv = m_provider.C_UnwrapKey(m_session, mech, unwrappingKey.Handle, wrappedKey, attList, out handle);
             if(rv != (long)Err.Ok) {
                 throw new CryptokiException(rv);
             }
@@ -340,8 +334,7 @@ namespace Jaldelio.NCryptoki {
 
         public Key GenerateKey(Mechanism mech, CryptokiCollection attList) {
             int handle;
-            long rv = (long)Err.Ok;
-            rv = m_provider.C_GenerateKey(m_session, mech, attList, out handle);
+            long rv = m_provider.C_GenerateKey(m_session, mech, attList, out handle);
             if(rv != (long)Err.Ok) {
                 throw new CryptokiException(rv);
             }
@@ -350,8 +343,7 @@ namespace Jaldelio.NCryptoki {
 
         public Key[] GenerateKeyPair(Mechanism mech, CryptokiCollection attListPub, CryptokiCollection attListPri) {
             int handlePub, handlePri;
-            long rv = (long)Err.Ok;
-            rv = m_provider.C_GenerateKeyPair(m_session, mech, attListPub, attListPri, out handlePub, out handlePri);
+            long rv = m_provider.C_GenerateKeyPair(m_session, mech, attListPub, attListPri, out handlePub, out handlePri);
             if(rv != (long)Err.Ok) {
                 throw new CryptokiException(rv);
             }

@@ -21,7 +21,7 @@ namespace Jaldelio.NCryptoki {
         int m_slotId = 0;
 
         internal SessionInfo(int session, INCryptokiMngd cryptoki) {
-            long rv = 0;
+            long rv;
             try {
                 rv = cryptoki.C_GetSessionInfo(session, this);
             } catch(Exception) {

@@ -54,7 +54,7 @@ namespace Jaldelio.NCryptoki {
         }
 
         public int InitToken(string pin, string label) {
-            byte[] aPin = ASCIIEncoding.Default.GetBytes(pin);
+            byte[] aPin = Encoding.Default.GetBytes(pin);
             return m_cryptoki.C_InitToken(m_slotId, aPin, label);
         }
 
